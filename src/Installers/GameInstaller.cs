@@ -1,6 +1,6 @@
 using Containers;
 using Containers.Controllers;
-using Containers.Models.Storage;
+using static Containers.Models.Storage;
 using Installers;
 using Survival.Controllers;
 using Survival.MapEvents;

@@ -21,14 +21,14 @@ namespace Survival.Controllers {
     public class DropContainerManager : IInitializable {
         private readonly Transitions _transitions;
         private readonly ScreenStateChange _stateChange;
-        private readonly DropContainers _dropContainers;
+        private readonly Models.DropContainers _dropContainers;
         private readonly Items _items;
         private readonly UnloadLevel _unloadLevel;
         private Container _current;
         private Dictionary<GameObject, Container> _containers = new Dictionary<GameObject, Container>();
 
         public DropContainerManager(Transitions transitions,
-            Items items, DropContainers dropContainers, UnloadLevel unloadLevel, ScreenStateChange stateChange) {
+            Items items, Models.DropContainers dropContainers, UnloadLevel unloadLevel, ScreenStateChange stateChange) {
             _transitions = transitions;
             _stateChange = stateChange;
             _items = items;

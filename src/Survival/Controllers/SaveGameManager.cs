@@ -4,6 +4,7 @@ using System.Linq;
 using Acme.Cloud.DataService.Interfaces;
 using Construct;
 using Construct.Model;
+using Construct.Air;
 using Containers.Controllers;
 using InteractableTutorial;
 using LoadLevelManager.Signals;

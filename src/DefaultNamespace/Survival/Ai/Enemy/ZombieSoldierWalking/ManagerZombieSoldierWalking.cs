@@ -14,7 +14,7 @@ namespace DefaultNamespace.Survival.Ai.Enemy.ZombieSoldierWalking
     public class ManagerZombieSoldierWalking : ZombieSoldier.ManagerZombieSoldier
     {
         [Inject] private GameTimer _gameTimer;
-        [Inject] private Survival.Installers.EndGameTimer _endTimer;
+        [Inject] private Installers.EndGameTimer _endTimer;
         private int _timerId;
         private bool _isListen;
         

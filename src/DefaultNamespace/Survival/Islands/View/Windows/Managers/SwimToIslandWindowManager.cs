@@ -32,7 +32,7 @@ namespace DefaultNamespace.Survival.Islands.View.Windows.Managers
         private readonly AdvertiseManager _advertise;
         private readonly EndGameTimer _endGameTimer;
         private readonly AnalyticsManager _analytics;
-        private readonly DropContainers _dropContainers;
+        private readonly global::Survival.Models.DropContainers _dropContainers;
         private readonly IslandPrefabs _islands;
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace DefaultNamespace.Survival.Islands.View.Windows.Managers
             LocalizationManager localizationManager,
             AdvertiseManager advertise, IslandPrefabs islands,
             EndGameTimer endGameTimer, AnalyticsManager analytics,
-            DropContainers dropContainers) : base(view)
+            global::Survival.Models.DropContainers dropContainers) : base(view)
         {
             _view = view;
             _onBack = onBack;

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Acme.Gui
+{
+    /// <summary>
+    /// The HUD's top object; pop-ups are attached under it, above the interface.
+    /// </summary>
+    public class UIHudController : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Survival.Animations.Controllers
+{
+    /// <summary>
+    /// Keeps the namespace Survival.Animations.Controllers that FabricManager imports;
+    /// none of the types that lived here are used by the game's code, so nothing else is in it.
+    /// </summary>
+    internal static class NamespaceAnchor
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Survival.GameOver
+{
+    /// <summary>
+    /// One box of the boxes window.
+    /// </summary>
+    public class BoxView : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Acme.Gui.Abstractions;
+
+namespace Survival.GameOver
+{
+    /// <summary>
+    /// Window that holds the boxes.
+    /// </summary>
+    public class BoxesWindowView : AbstractPanel
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Survival.Map
+{
+    /// <summary>
+    /// The camera shot the map is showing.
+    /// </summary>
+    public class CameraShot
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Zenject;
+
+namespace Survival.Signals
+{
+    /// <summary>
+    /// The HUD is built and listening.
+    /// </summary>
+    public class OnInterfaceInitialized : Signal<OnInterfaceInitialized> { }
+}

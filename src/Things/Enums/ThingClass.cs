@@ -1,0 +1,17 @@
+namespace Things.Enums
+{
+    /// <summary>
+    /// Kind of a thing: decides whether it can be eaten, equipped, built once, and so on.
+    /// </summary>
+    public enum ThingClass
+    {
+        Resource,
+        Food,
+        Consumable,
+        Tools,
+        Weapon,
+        Build,
+        SingleBuild,
+        Special
+    }
+}

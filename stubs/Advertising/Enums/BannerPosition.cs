@@ -1,0 +1,10 @@
+// Stand-in for the ad SDK's banner positions.
+namespace Advertising.Enums
+{
+    public enum BannerPosition
+    {
+        Top,
+        Bottom,
+        MIDDLE_BOTTOM
+    }
+}

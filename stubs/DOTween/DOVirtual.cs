@@ -1,0 +1,19 @@
+// Stand-in for DOTween's DOVirtual: tweens that drive no object, only callbacks.
+namespace DG.Tweening
+{
+    public static class DOVirtual
+    {
+        /// <summary>Calls the callback once the delay has run out.</summary>
+        public static Tween DelayedCall(float delay, TweenCallback callback, bool ignoreTimeScale = true)
+        {
+            return DOTween.Sequence().AppendInterval(delay).OnComplete(callback);
+        }
+
+        /// <summary>Calls onVirtualUpdate with a value going from 'from' to 'to' over the duration.</summary>
+        public static Tweener Float(float from, float to, float duration, TweenCallback<float> onVirtualUpdate)
+        {
+            return DOTween.Add(new Tweener(duration, () => t => onVirtualUpdate(from + (to - from) * t)))
+                .SetEase(Ease.Linear);
+        }
+    }
+}

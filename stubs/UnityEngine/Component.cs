@@ -1,0 +1,57 @@
+// Stand-in for UnityEngine.Component and UnityEngine.Behaviour: parts attached to a GameObject.
+using System;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        private GameObject _gameObject;
+
+        internal void Attach(GameObject go) { _gameObject = go; }
+
+        public GameObject gameObject => _gameObject;
+        public Transform transform => _gameObject?.transform;
+
+        public override string name
+        {
+            get { return _gameObject != null ? _gameObject.name : base.name; }
+            set { if (_gameObject != null) _gameObject.name = value; else base.name = value; }
+        }
+
+        public string tag
+        {
+            get { return _gameObject.tag; }
+            set { _gameObject.tag = value; }
+        }
+
+        public bool CompareTag(string tag) => _gameObject.CompareTag(tag);
+
+        public T GetComponent<T>() => _gameObject.GetComponent<T>();
+        public Component GetComponent(Type type) => _gameObject.GetComponent(type);
+        public bool TryGetComponent<T>(out T component) => _gameObject.TryGetComponent(out component);
+        public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
+        public Component[] GetComponents(Type type) => _gameObject.GetComponents(type);
+        public T GetComponentInChildren<T>() => _gameObject.GetComponentInChildren<T>();
+        public T GetComponentInChildren<T>(bool includeInactive) => _gameObject.GetComponentInChildren<T>(includeInactive);
+        public Component GetComponentInChildren(Type type) => _gameObject.GetComponentInChildren(type);
+        public T[] GetComponentsInChildren<T>() => _gameObject.GetComponentsInChildren<T>();
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => _gameObject.GetComponentsInChildren<T>(includeInactive);
+        public T GetComponentInParent<T>() => _gameObject.GetComponentInParent<T>();
+        public T[] GetComponentsInParent<T>() => _gameObject.GetComponentsInParent<T>();
+        public void SendMessage(string methodName) => _gameObject.SendMessage(methodName);
+        public void SendMessage(string methodName, object value) => _gameObject.SendMessage(methodName, value);
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool EnabledFlag = true;
+
+        public bool enabled
+        {
+            get { return EnabledFlag; }
+            set { EngineLoop.SetEnabled(this, value); }
+        }
+
+        public bool isActiveAndEnabled => EnabledFlag && gameObject != null && gameObject.activeInHierarchy;
+    }
+}

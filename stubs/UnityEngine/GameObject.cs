@@ -1,0 +1,156 @@
+// Stand-in for UnityEngine.GameObject: a named node with a Transform, components, active state, tag and layer.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> Components = new List<Component>();
+        internal bool ActiveSelf = true;
+        internal bool IsAsset;
+        internal bool KeepOnLoad;
+        private Transform _transform;
+        private string _tag = "Untagged";
+
+        public GameObject() : this("New Game Object") { }
+
+        public GameObject(string name) : this(name, false) { }
+
+        public GameObject(string name, params Type[] components) : this(name, false)
+        {
+            foreach (var type in components)
+                AddComponent(type);
+        }
+
+        internal GameObject(string name, bool rectTransform)
+        {
+            this.name = name;
+            _transform = rectTransform ? new RectTransform() : new Transform();
+            _transform.Attach(this);
+            Components.Add(_transform);
+            EngineLoop.Register(this);
+        }
+
+        internal void ReplaceTransform(Transform t)
+        {
+            var old = _transform;
+            t.CopyFrom(old);
+            _transform = t;
+            t.Attach(this);
+            Components[Components.IndexOf(old)] = t;
+            old.IsDestroyed = true;
+        }
+
+        public Transform transform => _transform;
+        public GameObject gameObject => this;
+
+        public bool activeSelf => ActiveSelf;
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                if (IsAsset || IsDestroyed) return false;
+                var parent = _transform.parent;
+                return ActiveSelf && (parent == null || parent.gameObject.activeInHierarchy);
+            }
+        }
+
+        public void SetActive(bool value) => EngineLoop.SetActive(this, value);
+
+        public string tag
+        {
+            get { return _tag; }
+            set { _tag = value; }
+        }
+
+        public bool CompareTag(string tag) => _tag == tag;
+
+        public int layer { get; set; }
+
+        public bool isStatic { get; set; }
+
+        public SceneManagement.Scene scene => SceneManagement.SceneManager.SceneOf(this);
+
+        public T AddComponent<T>() where T : Component => (T) AddComponent(typeof(T));
+
+        public Component AddComponent(Type componentType) => EngineLoop.AddComponent(this, componentType);
+
+        public T GetComponent<T>() => (T) (object) GetComponent(typeof(T));
+
+        public Component GetComponent(Type type)
+        {
+            foreach (var c in Components)
+                if (!c.IsDestroyed && type.IsInstanceOfType(c))
+                    return c;
+            return null;
+        }
+
+        public bool TryGetComponent<T>(out T component)
+        {
+            component = GetComponent<T>();
+            return component != null;
+        }
+
+        public T[] GetComponents<T>() => Components.Where(c => !c.IsDestroyed && c is T).Cast<T>().ToArray();
+
+        public Component[] GetComponents(Type type) => Components.Where(c => !c.IsDestroyed && type.IsInstanceOfType(c)).ToArray();
+
+        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
+
+        public T GetComponentInChildren<T>(bool includeInactive) => (T) (object) GetComponentInChildren(typeof(T), includeInactive);
+
+        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
+
+        public Component GetComponentInChildren(Type type, bool includeInactive)
+        {
+            return EngineLoop.Descendants(this, includeInactive).Select(go => go.GetComponent(type)).FirstOrDefault(c => c != null);
+        }
+
+        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            return EngineLoop.Descendants(this, includeInactive).SelectMany(go => go.GetComponents<T>()).ToArray();
+        }
+
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+        {
+            return EngineLoop.Descendants(this, includeInactive).SelectMany(go => go.GetComponents(type)).ToArray();
+        }
+
+        public T GetComponentInParent<T>() => (T) (object) GetComponentInParent(typeof(T));
+
+        public Component GetComponentInParent(Type type)
+        {
+            for (var t = _transform; t != null; t = t.parent)
+            {
+                var c = t.gameObject.GetComponent(type);
+                if (c != null) return c;
+            }
+            return null;
+        }
+
+        public T[] GetComponentsInParent<T>()
+        {
+            var list = new List<T>();
+            for (var t = _transform; t != null; t = t.parent)
+                list.AddRange(t.gameObject.GetComponents<T>());
+            return list.ToArray();
+        }
+
+        public void SendMessage(string methodName) => EngineLoop.SendMessage(this, methodName, null);
+
+        public void SendMessage(string methodName, object value) => EngineLoop.SendMessage(this, methodName, value);
+
+        public static GameObject Find(string name) => EngineLoop.FindGameObject(name);
+
+        public static GameObject FindWithTag(string tag) => EngineLoop.LiveGameObjects().FirstOrDefault(go => go.activeInHierarchy && go.CompareTag(tag));
+
+        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
+
+        public static GameObject[] FindGameObjectsWithTag(string tag) => EngineLoop.LiveGameObjects().Where(go => go.activeInHierarchy && go.CompareTag(tag)).ToArray();
+    }
+}

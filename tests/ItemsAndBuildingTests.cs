@@ -1,0 +1,304 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Acme.Gui.Controllers;
+using Construct.Model;
+using Containers;
+using Host;
+using Survival.Components;
+using Survival.Controllers;
+using Survival.Windows;
+using UnityEngine;
+using Xunit;
+using Zenject;
+using Object = UnityEngine.Object;
+
+namespace Tests
+{
+    /// <summary>
+    /// Jobs 1, 2, 7-12, 14, 18 and 20: items moving between storages, crafting, stations, loot,
+    /// building and floating pickups, each run in the Game scene from a fresh save folder.
+    /// </summary>
+    [Collection("Scenes")]
+    public class ItemsAndBuildingTests : IDisposable
+    {
+        private readonly string _data;
+
+        public ItemsAndBuildingTests()
+        {
+            _data = Path.Combine(Path.GetTempPath(), "raft-items-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(_data);
+            Environment.SetEnvironmentVariable("PROGRAM_DATA", _data);
+        }
+
+        public void Dispose()
+        {
+            Runner.Shutdown();
+            Runner.Reset();
+        }
+
+        private static DiContainer Scene => Object.FindObjectOfType<SceneContext>().Container;
+
+        private static void StartGame()
+        {
+            Runner.Reset();
+            Runner.Load("Game");
+            Runner.Frames(5);
+        }
+
+        private static string Do(params string[] commands)
+        {
+            var output = new StringBuilder();
+            foreach (var command in commands)
+            {
+                output.Append(Runner.Command(command));
+            }
+
+            return output.ToString();
+        }
+
+        /// <summary>
+        /// The "thing quantity" a cell of the open backpack window shows, e.g. Cell("Backpack.0").
+        /// </summary>
+        private static string Cell(string name)
+        {
+            var lines = Runner.Screen().Split('\n');
+            var thing = lines.FirstOrDefault(l => l.Contains("/" + name + "/_thing: "));
+            var quantity = lines.FirstOrDefault(l => l.Contains("/" + name + "/_quantity: "));
+            return thing == null ? string.Empty : thing.Split(": ")[1] + " " + quantity.Split(": ")[1];
+        }
+
+        private static int Count(IStorage storage, string thing)
+        {
+            return storage.Cells.Where(c => !c.IsEmpty() && c.Thing.Uid.Uid == thing).Sum(c => c.Quantity);
+        }
+
+        private static IStorage Backpack => Scene.ResolveId<IStorage>("backpack");
+
+        [Fact]
+        public void NewGameGivesStartItemsAndRaft()
+        {
+            StartGame();
+            Do("click _backpack", "frames 1");
+
+            Assert.Equal("Wood 5", Cell("Backpack.0"));
+            Assert.Equal("WaterBottle 1", Cell("Backpack.3"));
+            Assert.Equal("Plastic 3", Cell("Belt.0"));
+            var sections = Scene.Resolve<Builder>().Sections;
+            Assert.Equal(9, sections.Count(s => s.Element == "ThatchFoundation"));
+        }
+
+        [Fact]
+        public void InventoryAndRaftAreKeptAcrossRuns()
+        {
+            StartGame();
+            Do("click _backpack", "click Backpack.0", "click Backpack.10", "frames 1");
+            var builder = Scene.Resolve<Builder>();
+            Assert.True(builder.Create(Scene.Resolve<Constructions>().Find("ThatchFoundation"), Construct.Air.Air.Ground,
+                new Vector3(3, 0, 0), Quaternion.identity));
+            Do("quit");
+
+            StartGame();
+            Do("click _backpack", "frames 1");
+            Assert.Equal(string.Empty, Cell("Backpack.0"));
+            Assert.Equal("Wood 5", Cell("Backpack.10"));
+            Assert.Equal(10, Scene.Resolve<Builder>().Sections.Count);
+        }
+
+        [Fact]
+        public void BackpackOpensWithInventoryAndCloses()
+        {
+            StartGame();
+            Do("click _backpack", "frames 1");
+            var screen = Runner.Screen();
+            Assert.Contains("_dragInventory/_header: Backpack", screen);
+            Assert.Contains("_inventoryInfo/_header: Equipment", screen);
+
+            Do("click _close", "frames 2");
+            Assert.DoesNotContain("_dragInventory/_header", Runner.Screen());
+        }
+
+        [Fact]
+        public void PickedUpItemsLandInBackpackUntilFull()
+        {
+            StartGame();
+            var addItem = Scene.Resolve<Survival.Signals.AddItem>();
+            addItem.Fire("Stone", 20);
+            Assert.Equal(20, Count(Backpack, "Stone"));
+
+            for (var i = 0; i < 11; i++)
+            {
+                addItem.Fire("Stone", 20);
+            }
+
+            Assert.True(Backpack.Cells.All(c => !c.IsEmpty()));
+            var stones = Count(Backpack, "Stone");
+            addItem.Fire("Rope", 40);
+            Assert.Equal(stones, Count(Backpack, "Stone"));
+            Assert.Equal(2, Count(Backpack, "Rope"));
+        }
+
+        [Fact]
+        public void BackpackExtensionPaysAndResizes()
+        {
+            StartGame();
+            Scene.Resolve<WindowsController>().Window<NotEnoughSpacePopupManager>().Fire();
+            Do("frames 1");
+            Assert.Contains("_cost: 100", Runner.Screen());
+
+            Do("click _extend", "frames 1");
+            Assert.Equal(20, Backpack.Length);
+            Assert.Equal(100000 - 100, Scene.Resolve<SaveGameManager>().GetPlayer().Dublon);
+        }
+
+        [Fact]
+        public void DrinkingUsesTheBottleAndGivesItBackEmpty()
+        {
+            StartGame();
+            Do("click _backpack", "click Backpack.3", "click _use", "frames 1");
+
+            Assert.Equal("EmptyBottle 1", Cell("Backpack.3"));
+            Assert.Equal(0, Count(Backpack, "WaterBottle"));
+        }
+
+        [Fact]
+        public void CraftingTakesIngredientsAndGivesTheItem()
+        {
+            StartGame();
+            Do("click _crafting", "frames 1", "click WoodenSpear", "frames 1");
+            Assert.Contains("_ingredient0: Wood 5/2", Runner.Screen());
+
+            Do("click _craft", "frames 1");
+            var belt = Scene.ResolveId<IStorage>("belt");
+            Assert.Equal(3, Count(Backpack, "Wood"));
+            Assert.Equal(1, Count(Backpack, "Rope"));
+            Assert.Equal(1, Count(Backpack, "WoodenSpear") + Count(belt, "WoodenSpear"));
+        }
+
+        [Fact]
+        public void LootIsTakenIntoTheBackpack()
+        {
+            StartGame();
+            var go = new GameObject("Zombie");
+            var drop = go.AddComponent<DropContainerComponent>();
+            drop.Uid = "ZombieSoldier";
+            drop.Type = DropContainerManager.Container.ContainerType.Enemy;
+            var manager = Scene.Resolve<DropContainerManager>();
+            manager.CreateContainer(drop);
+            manager.OpenContainer(go);
+            Do("frames 1");
+            var loot = manager.Current.ItemsToDrop.Cells.Select(c => (c.Thing.Uid.Uid, c.Quantity)).ToArray();
+            Assert.Contains("_dropContainer/_header", Runner.Screen());
+            var before = loot.Select(l => Count(Backpack, l.Item1)).ToArray();
+
+            Do("click _onTakeAll", "frames 2");
+            for (var i = 0; i < loot.Length; i++)
+            {
+                Assert.Equal(before[i] + loot[i].Item2, Count(Backpack, loot[i].Item1));
+            }
+        }
+
+        [Fact]
+        public void StationsFillAndEmpty()
+        {
+            StartGame();
+            var builder = Scene.Resolve<Builder>();
+            var constructions = Scene.Resolve<Constructions>();
+            var stations = Scene.Resolve<StationManager>();
+            var backpackWindow = Scene.Resolve<WindowsController>().Window<BackpackManager, string>();
+
+            // Chest: wood goes in and comes back out.
+            builder.Create(constructions.Find("Chest"), Construct.Air.Air.Center, new Vector3(1, 0, 1), Quaternion.identity);
+            var chest = stations.Select(builder.Sections.Last());
+            backpackWindow.Fire("Chest");
+            Do("frames 1", "click Backpack.0", "click Input.2", "frames 1");
+            Assert.Equal("Wood 5", Cell("Input.2"));
+            Assert.True(builder.IsItemInChest("Wood"));
+            Do("click Input.2", "click Backpack.5", "frames 1");
+            Assert.True(chest.StorageInput.Cells.All(c => c.IsEmpty()));
+            Assert.Equal("Wood 5", Cell("Backpack.5"));
+            Do("click _close", "frames 1");
+
+            // Collector: makes a water bottle every 3 seconds, collected into the backpack.
+            builder.Create(constructions.Find("RainCatcher"), Construct.Air.Air.Center, new Vector3(0, 0, 1), Quaternion.identity);
+            stations.Select(builder.Sections.Last());
+            backpackWindow.Fire("Collector");
+            var end = DateTime.UtcNow.AddSeconds(3.5);
+            while (DateTime.UtcNow < end)
+            {
+                Runner.Frames(5);
+            }
+
+            Assert.Equal("WaterBottle 1", Cell("Output.0"));
+            Do("click _collect", "frames 1");
+            Assert.Equal(2, Count(Backpack, "WaterBottle"));
+            Do("click _close", "frames 1");
+
+            // Christmas tree: the four toys hang on the tree and give gifts.
+            var addItem = Scene.Resolve<Survival.Signals.AddItem>();
+            var toys = new[] { "ChristmasToyStar", "ChristmasToyRed", "ChristmasToyYellow", "ChristmasToyBlue" };
+            foreach (var toy in toys)
+            {
+                addItem.Fire(toy, 1);
+            }
+
+            builder.Create(constructions.Find("ChristmasTree"), Construct.Air.Air.Center, new Vector3(2, 0, 2), Quaternion.identity);
+            var tree = stations.Select(builder.Sections.Last());
+            backpackWindow.Fire("Christmas");
+            Do("frames 1");
+            for (var i = 0; i < toys.Length; i++)
+            {
+                var index = Array.FindIndex(Backpack.Cells, c => !c.IsEmpty() && c.Thing.Uid.Uid == toys[i]);
+                Do("click Backpack." + index, "click Input." + i);
+            }
+
+            Do("frames 1");
+            Assert.Contains("Raft/ChristmasTree/_toys: Toys: on on on on", Runner.Screen());
+            Do("click _collect", "frames 1");
+            Assert.True(tree.StorageInput.Cells.All(c => c.IsEmpty()));
+            Assert.False(tree.StorageOutput.Cells[0].IsEmpty());
+        }
+
+        [Fact]
+        public void PreviewTurnsRightOrWrongAndAcceptBuilds()
+        {
+            StartGame();
+            var preview = Scene.Resolve<BuilderPreviewManager>();
+            var constructions = Scene.Resolve<Constructions>();
+            var builder = Scene.Resolve<Builder>();
+            string icon;
+            bool isCheck;
+
+            // Next to the 3x3 start raft: right, and built on Accept.
+            Assert.True(preview.Show(new Vector3(2, 1, 0), new Vector3(3, 0, 0), constructions.Find("ThatchFoundation"), out icon, out isCheck));
+            Assert.True(isCheck);
+            Assert.Contains("_builderPreview/_state: ThatchFoundation: right", Runner.Screen());
+            Assert.True(preview.Accept());
+            Assert.Equal(10, builder.Sections.Count);
+
+            // The same spot again is taken: wrong, and Accept builds nothing.
+            preview.Show(new Vector3(2, 1, 0), new Vector3(3, 0, 0), constructions.Find("ThatchFoundation"), out icon, out isCheck);
+            Assert.False(isCheck);
+            Assert.Contains("_builderPreview/_state: ThatchFoundation: wrong", Runner.Screen());
+            Assert.False(preview.Accept());
+            Assert.Equal(10, builder.Sections.Count);
+        }
+
+        [Fact]
+        public void PickupsFloatPastTheRaftAndAreRetired()
+        {
+            StartGame();
+            Do("frames 600");
+            var floating = Object.FindObjectsOfType<FloatingItemComponent>();
+            Assert.NotEmpty(floating);
+            var first = floating.OrderByDescending(f => f.Position.z).Last();
+            var z = first.Position.z;
+            Do("frames 30");
+            Assert.True(first.Position.z < z);
+
+            Do("frames 3000");
+            Assert.Contains(Object.FindObjectsOfType<PickableComponent>(true), p => !p.gameObject.activeSelf);
+        }
+    }
+}
