@@ -34,7 +34,12 @@ namespace Host
                     Root("UIHudController", "Acme.Gui.UIHudController");
                     Root("UIHudInterface", "Acme.Gui.UIHudInterface");
                     ExitTrigger(Root("ExitFromScene", "ExitFromScene"), 340f);
-                    Root("CrossPromoManager", "Plugins.Extensions.CrossPromoModule.CrossPromoManager");
+                    var promo = Root("CrossPromoManager", "Plugins.Extensions.CrossPromoModule.CrossPromoManager");
+                    // The promo banner's button, wired in the scene to the first app's link.
+                    var banner = new GameObject("_crossPromo");
+                    banner.transform.SetParent(promo.transform);
+                    banner.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
+                        promo.GetComponent<Plugins.Extensions.CrossPromoModule.CrossPromoManager>().UserClickOnCrossPromo(0));
                 }
             },
             ["Map"] = new Scene

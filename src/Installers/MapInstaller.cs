@@ -131,6 +131,9 @@ namespace Installers
             Container.BindInterfacesAndSelfTo<EventRewardManager>().AsSingle();
         }
 
+        // Quitting on the map keeps the dublons paid for an event, as leaving it does.
+        private void OnApplicationQuit() => Container.Resolve<PlayerManager>().Save();
+
         private void EnterTo<T>() where T : IWindowManager
         {
             Container.Bind<IWindowManager>().To<T>().WhenInjectedInto<CodePoint<T>>();

@@ -61,6 +61,12 @@ namespace DefaultNamespace.Survival.Islands
             _model = model;
             _generatedContainers = model.Containers.Count;
 
+            // The island's ground: its top is at sea level, so the player and zombies stand on it.
+            var ground = new GameObject("Island." + model.IslandType);
+            ground.transform.position = model.Position + Vector3.down * 0.5f;
+            ground.AddComponent<BoxCollider>().size = new Vector3(30f, 1f, 30f);
+            _objects.Add(ground);
+
             var drops = new List<DropContainerComponent>();
             foreach (var entry in model.Containers.ToArray())
             {

@@ -1,0 +1,261 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using Acme.Utils;
+using DamageSystem.HealthBar;
+using DefaultNamespace.Survival.Islands;
+using Host;
+using Installers;
+using Newtonsoft.Json.Linq;
+using Plugins.Extensions.CrossPromoModule;
+using Statistics;
+using Survival.Ai.Enemy;
+using Survival.Controllers;
+using Survival.Signals;
+using Survival.Views;
+using UnityEngine;
+using Xunit;
+using Zenject;
+using Object = UnityEngine.Object;
+
+namespace Tests
+{
+    /// <summary>Jobs 13, 19, 21-25: dublon chest, processes, game timers, enemies, islands, cross-promo.</summary>
+    [Collection("Scenes")]
+    public class WorldTests : IDisposable
+    {
+        // .NET reads http_proxy once, at the first download of the process: point it at the promo server first.
+        [ModuleInitializer]
+        internal static void StartPromo() =>
+            Environment.SetEnvironmentVariable("http_proxy", Promo.PromoServer.Start().Address);
+
+        public WorldTests()
+        {
+            var data = Path.Combine(Path.GetTempPath(), "raft-world-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(data);
+            Environment.SetEnvironmentVariable("PROGRAM_DATA", data);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("PROGRAM_OFFLINE", null);
+            Runner.Shutdown();
+            Runner.Reset();
+        }
+
+        private static DiContainer Scene => Object.FindObjectOfType<SceneContext>().Container;
+
+        private static void StartGame(bool tutorialDone = false)
+        {
+            Runner.Reset();
+            if (tutorialDone) PlayerPrefs.SetString("Tutorial.Data", "{\"Step\":20,\"IsTutorialDone\":true}");
+            Runner.Load("Game");
+            Runner.Frames(5);
+        }
+
+        private static string Do(params string[] commands) => string.Concat(commands.Select(Runner.Command));
+
+        private static void Restart()
+        {
+            Runner.Shutdown();
+            StartGame();
+        }
+
+        private static int Dublons => Scene.Resolve<SaveGameManager>().GetPlayer().Dublon;
+
+        private static string Shown(string path) =>
+            Runner.Screen().Split('\n').FirstOrDefault(l => l.Contains(path + ": "))?.Split(": ")[1];
+
+        private static void ToIsland() => Do("click Marker.Island.1/_button", "click _swimToIsland/_button", "click _swimIsland/_video", "frames 2");
+
+        private static GameObject Zombie => Object.FindObjectsOfType<BaseDamageableView>().Single().gameObject;
+
+        [Fact]
+        public void DublonChestPaysAfterVideo()
+        {
+            StartGame();
+            var before = Dublons;
+            Scene.Resolve<AddSpecialItem>().Fire("DublonStatic");
+            Do("frames 1");
+            var value = int.Parse(Shown("_dublonChestOpen/_value"));
+            Assert.InRange(value, 10, 99);
+
+            Do("click _dublonChestOpen/_video", "frames 1");
+            Assert.Equal(before + value, Dublons);
+            Assert.Null(Shown("_dublonChestOpen/_value"));
+        }
+
+        [Fact]
+        public void DublonChestOfflineOpensNoInternetAlert()
+        {
+            StartGame();
+            var before = Dublons;
+            Scene.Resolve<AddSpecialItem>().Fire("DublonStatic");
+            Environment.SetEnvironmentVariable("PROGRAM_OFFLINE", "1");
+            Do("frames 1", "click _dublonChestOpen/_video", "frames 1");
+            Assert.Contains("_alertAttention/_description: Check your internet connection", Runner.Screen());
+            Assert.Null(Shown("_dublonChestOpen/_value"));
+            Assert.Equal(before, Dublons);
+        }
+
+        private static int[] ProcessTimers() =>
+            JObject.Parse(PlayerPrefs.GetString("data.processes"))["TimerIds"].Select(t => (int) t).ToArray();
+
+        [Fact]
+        public void ProcessSlotsUpToLimitAndBoughtSlot()
+        {
+            StartGame();
+            var processes = Scene.Resolve<ProcessesManager>();
+            Assert.True(processes.StartProcess() && processes.StartProcess() && processes.StartProcess());
+            Assert.False(processes.StartProcess());
+
+            Assert.True(processes.BuyProcess());
+            Assert.True(processes.StartProcess());
+            Assert.InRange(Scene.Resolve<GameTimer>().GetRemainingTime(ProcessTimers().Single()), 86398, 86400);
+
+            Restart();
+            processes = Scene.Resolve<ProcessesManager>();
+            Assert.Equal((4, 4), (processes.GetCurrent(), processes.GetMax()));
+            processes.RemoveProcess();
+            Assert.False(processes.IsLimit());
+        }
+
+        [Fact]
+        public void BoughtProcessSlotEndsAfterOneDay()
+        {
+            StartGame();
+            var processes = Scene.Resolve<ProcessesManager>();
+            for (var i = 0; i < 3; i++) processes.BuyProcess();
+            Assert.False(processes.BuyProcess());
+            Assert.Equal(6, processes.GetMax());
+
+            // A day and a second later (the saved start moved back), one bought slot has ended.
+            Runner.Shutdown();
+            Runner.Reset();
+            var timers = JObject.Parse(PlayerPrefs.GetString("gametimers.timersforsave"));
+            timers["Timers"][1]["StartTime"] = (long) timers["Timers"][1]["StartTime"] - TimeSpan.FromSeconds(86401).Ticks;
+            PlayerPrefs.SetString("gametimers.timersforsave", timers.ToString());
+            StartGame();
+            Assert.Equal(5, Scene.Resolve<ProcessesManager>().GetMax());
+            Assert.Equal(2, ProcessTimers().Length);
+        }
+
+        [Fact]
+        public void GameTimerEndsStopsAndTellsRemaining()
+        {
+            StartGame();
+            var timer = Scene.Resolve<GameTimer>();
+            var ended = new System.Collections.Generic.List<int>();
+            Scene.Resolve<EndGameTimer>().Listen(ended.Add);
+            var shortId = timer.Start(1.5f, false);
+            var longId = timer.Start(100f);
+            var stopped = timer.Start(1f);
+            timer.StopTimer(stopped);
+            Assert.Equal(99, timer.GetRemainingTime(longId));
+            Assert.Equal(1, timer.GetRemainingTime(shortId));
+
+            Thread.Sleep(1600);
+            Do("frames 1");
+            Assert.Equal(new[] { shortId }, ended);
+            Assert.Equal(0, timer.GetRemainingTime(shortId));
+        }
+
+        [Fact]
+        public void PausedTimerWaitsAndTimersAreKept()
+        {
+            StartGame();
+            var timer = Scene.Resolve<GameTimer>();
+            var ended = new System.Collections.Generic.List<int>();
+            Scene.Resolve<EndGameTimer>().Listen(ended.Add);
+            timer.Start(1f);
+            var running = timer.Start(1f, false);
+            var kept = timer.Start(300f, false);
+            Do("click _backpack");
+            Thread.Sleep(1200);
+            Do("click _close", "frames 1");
+            Assert.Equal(new[] { running }, ended);
+
+            Restart();
+            Assert.InRange(Scene.Resolve<GameTimer>().GetRemainingTime(kept), 297, 299);
+        }
+
+        [Fact]
+        public void HealthBarFollowsHitEnemyAndHintLooksAtIt()
+        {
+            StartGame();
+            ToIsland();
+            var zombie = Zombie;
+            zombie.GetComponent<BaseDamageableView>().Damage(10);
+            Do("click _enemyNotification/_button", "frames 1");
+            var player = Object.FindObjectOfType<Movement>().transform;
+            var toZombie = zombie.transform.position - player.position;
+            Assert.True(Vector3.Dot(player.forward, new Vector3(toZombie.x, 0, toZombie.z).normalized) > 0.99f);
+            var bar = Object.FindObjectsOfType<UIHealthBarPanel>().Single(b => b.gameObject.activeSelf);
+            Assert.Equal(2f / 3f, bar.GetComponentInChildren<UnityEngine.UI.Slider>().value, 3);
+
+            zombie.GetComponent<BaseDamageableView>().Damage(30);
+            Do("frames 30");
+            Assert.False(bar.gameObject.activeSelf);
+            Assert.Equal(1, Scene.Resolve<StatisticsManager>().GetEntry("player.kill.ZombieSoldier").Total);
+        }
+
+        [Fact]
+        public void ZombieChasesAttacksDiesAndLeavesLoot()
+        {
+            StartGame();
+            ToIsland();
+            var zombie = Zombie;
+            var start = zombie.transform.position;
+            var hits = 0;
+            Scene.Resolve<Damage>().Listen((from, damage) => hits += from == "Zombie" && damage == 10 ? 1 : 0);
+            Do("frames 120");
+            Assert.True(Vector3.Distance(zombie.transform.position, start) > 1f);
+            Do("frames 300");
+            Assert.InRange(hits, 1, 10);
+
+            zombie.GetComponent<BaseDamageableView>().Damage(30);
+            Do("frames 30");
+            var loot = Runner.Screen().Split('\n').Single(l => l.Contains(".Loot/_icon")).Split("/_icon")[0];
+            Do("click " + loot + "/_button", "frames 1");
+            Assert.Contains("_dropContainer/_header", Runner.Screen());
+        }
+
+        [Fact]
+        public void IslandSwimShowsTripAndBackToRaftRegenerates()
+        {
+            StartGame(true);
+            Do("click Marker.Island.1/_button", "frames 1");
+            Assert.Equal("2 min 0 s", Shown("_swimToIsland/_time"));
+            Do("click _swimToIsland/_button", "frames 1");
+            Assert.Equal("01:59", Shown("_swimIsland/_time"));
+            Assert.EndsWith(" m", Shown("_swimIsland/_distance"));
+            Do("click _swimIsland/_video", "frames 1");
+            var player = Object.FindObjectOfType<Movement>().transform;
+            Assert.True(Vector3.Distance(player.position, new Vector3(250, 1, 0)) < 1f);
+
+            Do("drag _move 1 0", "frames 2500");
+            Assert.Equal("2", Shown("_backToRaft/_containers"));
+            Do("release _move", "click _backToRaft/_backToRaft", "frames 60");
+            Assert.True(player.position.magnitude < 10f);
+            var island = Scene.Resolve<IslandsGenerator>().IslandManagers.Single().GetModel();
+            Assert.Equal(2, island.Containers.Count);
+            Do("click Marker.Island.1/_button", "frames 1");
+            Assert.StartsWith("00:59:5", Shown("_swimToIsland/_waitingTimer"));
+            Do("click _swimToIsland/_button", "frames 1");
+            Assert.True(island.Available && island.TimerId == 0);
+        }
+
+        [Fact]
+        public void CrossPromoLoadsAndOpensLink()
+        {
+            StartGame();
+            var promo = CrossPromoManager.Instance;
+            Assert.True(promo.IsLoaded);
+            Assert.Equal(2, promo.GetCount());
+            Assert.NotNull(promo.GetPicture(1));
+            Assert.Contains("details?id=com.acme.puzzle.doors", Do("click _crossPromo"));
+        }
+    }
+}
