@@ -40,6 +40,13 @@ namespace Host
                     banner.transform.SetParent(promo.transform);
                     banner.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
                         promo.GetComponent<Plugins.Extensions.CrossPromoModule.CrossPromoManager>().UserClickOnCrossPromo(0));
+                    // The menu toggle (SwitchPanels on a Toggle) with its Menu and Panel, wired in the scene.
+                    var toggle = new GameObject("SwitchPanels");
+                    toggle.AddComponent<UnityEngine.UI.Toggle>();
+                    var switcher = toggle.AddComponent<SwitchPanels>();
+                    switcher.Menu = Child(toggle, "Menu");
+                    switcher.Panel = Child(toggle, "Panel");
+                    switcher.OnToggleClick(false);
                 }
             },
             ["Map"] = new Scene
@@ -70,6 +77,14 @@ namespace Host
         {
             var go = new GameObject(name);
             go.AddComponent(Find(componentType));
+            return go;
+        }
+
+        private static GameObject Child(GameObject parent, string name)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform);
+            go.AddComponent<UnityEngine.UI.Text>().text = name;
             return go;
         }
 

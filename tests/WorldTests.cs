@@ -70,7 +70,7 @@ namespace Tests
 
         private static void ToIsland() => Do("click Marker.Island.1/_button", "click _swimToIsland/_button", "click _swimIsland/_video", "frames 2");
 
-        private static GameObject Zombie => Object.FindObjectsOfType<BaseDamageableView>().Single().gameObject;
+        private static GameObject Zombie => GameObject.Find("ZombieSoldier");
 
         [Fact]
         public void DublonChestPaysAfterVideo()
@@ -216,10 +216,31 @@ namespace Tests
             Assert.InRange(hits, 1, 10);
 
             zombie.GetComponent<BaseDamageableView>().Damage(30);
+            OpenLoot();
+        }
+
+        private static void OpenLoot()
+        {
             Do("frames 30");
             var loot = Runner.Screen().Split('\n').Single(l => l.Contains(".Loot/_icon")).Split("/_icon")[0];
             Do("click " + loot + "/_button", "frames 1");
             Assert.Contains("_dropContainer/_header", Runner.Screen());
+        }
+
+        [Fact]
+        public void SwimmerSwimsToPlayerAttacksDiesAndLeavesLoot()
+        {
+            StartGame();
+            ToIsland();
+            var swimmer = GameObject.Find("ZombieSwimmer").transform;
+            var hits = 0;
+            Scene.Resolve<Damage>().Listen((from, damage) => hits += from == "Zombie" && damage == 5 ? 1 : 0);
+            Do("drag _move 0 -1", "frames 90", "release _move", "frames 150");
+            var player = Object.FindObjectOfType<Movement>().transform.position;
+            Assert.True(Vector3.Distance(swimmer.position, new Vector3(player.x, 0, player.z)) < 1.6f);
+            Assert.InRange(hits, 1, 3);
+            swimmer.GetComponent<BaseDamageableView>().Damage(20);
+            OpenLoot();
         }
 
         [Fact]

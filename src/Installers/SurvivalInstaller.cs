@@ -263,6 +263,10 @@ namespace Installers
         {
             Container.BindInterfacesAndSelfTo<HudControlsManager>().AsSingle().NonLazy();
             Container.BindInterfacesAndSelfTo<HudControlsManager.Transitions>().AsSingle();
+            // The action button's activities (its List<IActivity>).
+            Container.BindInterfacesAndSelfTo<Survival.Activities.UseActivity>().AsSingle();
+            Container.BindInterfacesAndSelfTo<Survival.Activities.PickupActivity>().AsSingle();
+            Container.BindInterfacesAndSelfTo<Survival.Activities.BuildActivity>().AsSingle();
             Container.BindInterfacesAndSelfTo<HealthManager>().AsSingle().NonLazy();
             Container.BindInterfacesAndSelfTo<HealthManager.Transitions>().AsSingle();
             Container.BindInterfacesAndSelfTo<ExpirienceManager>().AsSingle().NonLazy();

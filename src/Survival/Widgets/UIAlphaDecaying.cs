@@ -18,6 +18,11 @@ namespace Survival.Widgets
 
         private float _alpha;
 
+        private void Awake()
+        {
+            Apply();
+        }
+
         public void Act(float amount)
         {
             _alpha = Mathf.Clamp01(_alpha + amount / _fullAmount);

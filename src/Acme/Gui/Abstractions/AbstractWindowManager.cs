@@ -1,6 +1,8 @@
 using System;
 using Acme.Gui.Interfaces;
+using Acme.Gui.Signals;
 using UnityEngine;
+using Zenject;
 
 namespace Acme.Gui.Abstractions
 {
@@ -11,6 +13,7 @@ namespace Acme.Gui.Abstractions
     public abstract class AbstractWindowManager : IWindowManager
     {
         private readonly AbstractPanel _view;
+        [Inject] private OnBack _onBack;
 
         protected AbstractWindowManager(AbstractPanel view)
         {
@@ -39,6 +42,11 @@ namespace Acme.Gui.Abstractions
             if (onComplete != null)
             {
                 onComplete();
+            }
+            // Hidden by itself (the stack always passes onComplete): it closes, so the stack goes back.
+            else
+            {
+                _onBack?.Fire();
             }
         }
 

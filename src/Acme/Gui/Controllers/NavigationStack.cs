@@ -60,7 +60,7 @@ namespace Acme.Gui.Controllers
                 below.Unlisten();
                 if (layer == WindowLayer.Interface)
                 {
-                    below.Hide();
+                    below.Hide(() => { });
                 }
             }
 

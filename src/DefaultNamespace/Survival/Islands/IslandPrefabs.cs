@@ -34,6 +34,7 @@ namespace DefaultNamespace.Survival.Islands
 
         public List<Island> Islands = new List<Island>();
         public EnemyModel Enemy = new EnemyModel();
+        public EnemyModel Swimmer = new EnemyModel();
         public float Cooldown = 3600f;
         public List<TrophyIcon> Icons = new List<TrophyIcon>();
 

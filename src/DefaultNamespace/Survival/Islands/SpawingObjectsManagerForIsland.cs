@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using DefaultNamespace.Survival.Ai.Enemy.ZombieSoldier;
 using DefaultNamespace.Survival.Ai.Enemy.ZombieSoldierWalking;
+using DefaultNamespace.Survival.Ai.Enemy.ZombieSwimmerAI;
 using Installers;
 using Survival.Components;
 using Survival.Controllers;
@@ -80,6 +81,10 @@ namespace DefaultNamespace.Survival.Islands
                 var angle = i * Mathf.PI * 2f / Mathf.Max(1, model.Enemies);
                 CreateZombie(model.Position + new Vector3(Mathf.Cos(angle), 0f, Mathf.Sin(angle)) * 6f);
             }
+            if (model.Enemies > 0)
+            {
+                CreateSwimmer(model.Position + new Vector3(0f, 0f, -20f));
+            }
         }
 
         public void Destroy()
@@ -135,6 +140,26 @@ namespace DefaultNamespace.Survival.Islands
                 sight.isTrigger = true;
                 sight.radius = 10f;
             }
+            _container.InjectGameObject(go);
+            _objects.Add(go);
+        }
+
+        // A swimming zombie in the water off the shore; its loot is registered now, to open once it dies.
+        private void CreateSwimmer(Vector3 position)
+        {
+            var go = new GameObject(_prefabs.Swimmer.Uid);
+            go.transform.position = position;
+            go.tag = "Enemy";
+            go.AddComponent<CapsuleCollider>();
+            var drop = go.AddComponent<DropContainerComponent>();
+            drop.Uid = _prefabs.Swimmer.Loot;
+            drop.Type = DropContainerManager.Container.ContainerType.Enemy;
+            drop.enabled = false;
+            _dropContainers.CreateContainer(drop);
+            go.AddComponent<SwimmerMove>();
+            go.AddComponent<SwimmerAttack>();
+            go.AddComponent<SoldierDamagable>();
+            go.AddComponent<ManagerSwimmer>().SetModel(_prefabs.Swimmer);
             _container.InjectGameObject(go);
             _objects.Add(go);
         }

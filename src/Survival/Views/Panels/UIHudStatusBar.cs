@@ -1,10 +1,13 @@
 using System;
 using Acme.Gui.Abstractions;
 using Survival.Models;
+using Survival.Signals;
+using Survival.Widgets;
 using Survival.Widgets.Enums;
 using Survival.Widgets.UI.Button;
 using UnityEngine;
 using UnityEngine.UI;
+using Zenject;
 
 namespace Survival.Views.Panels
 {
@@ -26,8 +29,15 @@ namespace Survival.Views.Panels
         [SerializeField] private Text _level;
         [SerializeField] private Text _expirience;
         [SerializeField] private float _expirienceShowTime = 2f;
+        [SerializeField] private UIZoneDamage _zoneDamage;
 
         private float _expirienceHideAt;
+
+        [Inject]
+        private void Construct(DamageWithPosition damage)
+        {
+            damage.Listen((uid, amount, position) => _zoneDamage.Act(amount, position));
+        }
 
         public void Listen(Action<RestoringType, UISimpleButton> onRestore)
         {

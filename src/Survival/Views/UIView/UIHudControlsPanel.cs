@@ -4,6 +4,7 @@ using Acme.Joys;
 using Other.UISupport;
 using Survival.Signals;
 using Survival.Views.PrimitiveView.Models;
+using Survival.Widgets;
 using Survival.Widgets.UI.Button;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -66,7 +67,7 @@ namespace Survival.Views.UIView
         [SerializeField] private ActionButton _action;
         [SerializeField] private Image _actionIcon;
         [SerializeField] private Image _blink;
-        [SerializeField] private Image _power;
+        [SerializeField] private UIProgressBarHideable _power;
         [SerializeField] private UISimpleButton _pause;
         [SerializeField] private UISimpleButton _map;
         [SerializeField] private UISimpleButton _backpack;
@@ -157,7 +158,7 @@ namespace Survival.Views.UIView
 
         public void SetPower(float power)
         {
-            _power.fillAmount = power;
+            _power.Set(power);
         }
 
         public void SetDublonButton(bool active)
