@@ -37,6 +37,7 @@ namespace Installers
         [SerializeField] private UIHudController _hudController;
         [SerializeField] private UIHudInterface _hudInterface;
         [SerializeField] private UIExitFromGameView _exitFromGame;
+        [SerializeField] private LocationsDb _locationsDb;
 
         public override void InstallBindings()
         {
@@ -63,6 +64,7 @@ namespace Installers
             Container.BindInstance(_reward);
             Container.BindInstance(_announce);
             Container.BindInstance(_exitFromGame);
+            Container.BindInstance(_locationsDb);
 
             // Windows show their views only while open.
             _reward.gameObject.SetActive(false);

@@ -104,6 +104,7 @@ namespace Installers
         [SerializeField] private Pickables _pickables;
         [SerializeField] private ChristmasGifts _christmasGifts;
         [SerializeField] private IslandPrefabs _islandPrefabs;
+        [SerializeField] private LocationsDb _locationsDb;
         [SerializeField] private Boat _boat = new Boat();
         [SerializeField] private PickableSpawner.Settings _pickableSpawner = new PickableSpawner.Settings();
         [SerializeField] private FloatingItemsManager.Settings _floatingItems = new FloatingItemsManager.Settings();
@@ -195,6 +196,7 @@ namespace Installers
             Container.BindInstance(_pickables);
             Container.BindInstance(_christmasGifts);
             Container.BindInstance(_islandPrefabs);
+            Container.BindInstance(_locationsDb);
             Container.BindInstance(_boat);
 
             // Health, Hunger and Thirst: the same instances reach every List<Status>.

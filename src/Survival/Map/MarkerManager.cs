@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Installers;
 using Markers.Models;
 using Markers.Signals;
 using Survival.Map.Locations;
@@ -17,10 +18,12 @@ namespace Survival.Map
     {
         private readonly ListenMarker _listen;
         private readonly UnlistenMarker _unlisten;
+        private readonly LocationsDb _db;
         private readonly Dictionary<Marker, MarkerView> _views = new Dictionary<Marker, MarkerView>();
 
-        public MarkerManager(ListenMarker listen, UnlistenMarker unlisten)
+        public MarkerManager(ListenMarker listen, UnlistenMarker unlisten, LocationsDb db)
         {
+            _db = db;
             _listen = listen;
             _unlisten = unlisten;
             _listen.Listen(OnListen);
@@ -37,7 +40,8 @@ namespace Survival.Map
         {
             if (_views.ContainsKey(marker))
                 return;
-            var view = new GameObject("Marker." + marker.Uid).AddComponent<MarkerView>();
+            var view = Object.Instantiate(_db.MarkerPrefab);
+            view.name = "Marker." + marker.Uid;
             view.Set(marker);
             _views.Add(marker, view);
         }
