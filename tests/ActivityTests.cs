@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Construct.Model;
 using Containers;
@@ -16,30 +15,16 @@ using Object = UnityEngine.Object;
 namespace Tests
 {
     /// <summary>Job 3's action button, clicked from the start: the activities the player aims with.</summary>
-    [Collection("Scenes")]
-    public class ActivityTests : IDisposable
+    public class ActivityTests : SceneTest
     {
         public ActivityTests()
         {
-            var data = Path.Combine(Path.GetTempPath(), "raft-act-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(data);
-            Environment.SetEnvironmentVariable("PROGRAM_DATA", data);
             Runner.Reset();
             Runner.Load("Game");
             Runner.Frames(5);
         }
 
-        public void Dispose()
-        {
-            Runner.Shutdown();
-            Runner.Reset();
-        }
-
-        private static DiContainer Scene => Object.FindObjectOfType<SceneContext>().Container;
-
         private static Movement Player => Scene.Resolve<Movement>();
-
-        private static string Do(params string[] commands) => string.Concat(commands.Select(Runner.Command));
 
         [Fact]
         public void ActionOpensTheAimedLootContainer()

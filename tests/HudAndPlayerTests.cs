@@ -20,25 +20,8 @@ using Object = UnityEngine.Object;
 namespace Tests
 {
     /// <summary>Jobs 3-6, 15-17 and 26: HUD, movement, statuses, pause, leaving, alerts, menu toggle.</summary>
-    [Collection("Scenes")]
-    public class HudAndPlayerTests : IDisposable
+    public class HudAndPlayerTests : SceneTest
     {
-        private readonly string _data = Path.Combine(Path.GetTempPath(), "raft-hud-" + Guid.NewGuid().ToString("N"));
-
-        public HudAndPlayerTests()
-        {
-            Directory.CreateDirectory(_data);
-            Environment.SetEnvironmentVariable("PROGRAM_DATA", _data);
-        }
-
-        public void Dispose()
-        {
-            Environment.SetEnvironmentVariable("PROGRAM_OFFLINE", null);
-            Runner.Shutdown();
-            Runner.Reset();
-        }
-
-        private static DiContainer Scene => Object.FindObjectOfType<SceneContext>().Container;
         private static PlayerStatus Status => Scene.Resolve<PlayerStatus>();
         private static Movement Player => Scene.Resolve<Movement>();
         private static string Screen => Runner.Screen();
@@ -48,11 +31,6 @@ namespace Tests
             Runner.Reset();
             Runner.Load(scene);
             Runner.Frames(5);
-        }
-
-        private static void Do(params string[] commands)
-        {
-            foreach (var command in commands) Runner.Command(command);
         }
 
         private static bool Shown(string path) => Runner.Hierarchy().Any(g => Runner.PathOf(g).EndsWith(path));
@@ -232,7 +210,7 @@ namespace Tests
             Player.SetPosition(new Vector3(1, 1, 1));
             Do("click _exit", "click _exitFromGame/_exit");
             Assert.True(Runner.Finished);
-            Assert.Contains("\\\"x\\\":1.0,", File.ReadAllText(Path.Combine(_data, "playerprefs.json")));
+            Assert.Contains("\\\"x\\\":1.0,", File.ReadAllText(Path.Combine(Application.persistentDataPath, "playerprefs.json")));
         }
 
         [Fact]

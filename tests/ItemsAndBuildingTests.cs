@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Text;
 using Acme.Gui.Controllers;
 using Construct.Model;
 using Containers;
@@ -20,42 +18,13 @@ namespace Tests
     /// Jobs 1, 2, 7-12, 14, 18 and 20: items moving between storages, crafting, stations, loot,
     /// building and floating pickups, each run in the Game scene from a fresh save folder.
     /// </summary>
-    [Collection("Scenes")]
-    public class ItemsAndBuildingTests : IDisposable
+    public class ItemsAndBuildingTests : SceneTest
     {
-        private readonly string _data;
-
-        public ItemsAndBuildingTests()
-        {
-            _data = Path.Combine(Path.GetTempPath(), "raft-items-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(_data);
-            Environment.SetEnvironmentVariable("PROGRAM_DATA", _data);
-        }
-
-        public void Dispose()
-        {
-            Runner.Shutdown();
-            Runner.Reset();
-        }
-
-        private static DiContainer Scene => Object.FindObjectOfType<SceneContext>().Container;
-
         private static void StartGame()
         {
             Runner.Reset();
             Runner.Load("Game");
             Runner.Frames(5);
-        }
-
-        private static string Do(params string[] commands)
-        {
-            var output = new StringBuilder();
-            foreach (var command in commands)
-            {
-                output.Append(Runner.Command(command));
-            }
-
-            return output.ToString();
         }
 
         /// <summary>

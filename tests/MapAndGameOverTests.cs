@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Containers;
 using Containers.Controllers;
@@ -17,24 +16,8 @@ using Object = UnityEngine.Object;
 namespace Tests
 {
     /// <summary>Jobs 27-29 and the scene starts: Map, island events, GameOver and respawn.</summary>
-    [Collection("Scenes")]
-    public class MapAndGameOverTests : IDisposable
+    public class MapAndGameOverTests : SceneTest
     {
-        public MapAndGameOverTests()
-        {
-            var data = Path.Combine(Path.GetTempPath(), "raft-map-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(data);
-            Environment.SetEnvironmentVariable("PROGRAM_DATA", data);
-        }
-
-        public void Dispose()
-        {
-            Runner.Shutdown();
-            Runner.Reset();
-        }
-
-        private static DiContainer Scene => Object.FindObjectOfType<SceneContext>().Container;
-
         private static string Start(string scene)
         {
             Runner.Shutdown();
@@ -43,8 +26,6 @@ namespace Tests
             Runner.Frames(5);
             return Runner.Screen();
         }
-
-        private static string Do(params string[] commands) => string.Concat(commands.Select(Runner.Command));
 
         private static int Wood => Scene.ResolveId<IStorage>("backpack").Cells
             .Where(c => !c.IsEmpty() && c.Thing.Uid.Uid == "Wood").Sum(c => c.Quantity);

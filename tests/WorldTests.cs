@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
@@ -23,29 +22,12 @@ using Object = UnityEngine.Object;
 namespace Tests
 {
     /// <summary>Jobs 13, 19, 21-25: dublon chest, processes, game timers, enemies, islands, cross-promo.</summary>
-    [Collection("Scenes")]
-    public class WorldTests : IDisposable
+    public class WorldTests : SceneTest
     {
         // .NET reads http_proxy once, at the first download of the process: point it at the promo server first.
         [ModuleInitializer]
         internal static void StartPromo() =>
             Environment.SetEnvironmentVariable("http_proxy", Promo.PromoServer.Start().Address);
-
-        public WorldTests()
-        {
-            var data = Path.Combine(Path.GetTempPath(), "raft-world-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(data);
-            Environment.SetEnvironmentVariable("PROGRAM_DATA", data);
-        }
-
-        public void Dispose()
-        {
-            Environment.SetEnvironmentVariable("PROGRAM_OFFLINE", null);
-            Runner.Shutdown();
-            Runner.Reset();
-        }
-
-        private static DiContainer Scene => Object.FindObjectOfType<SceneContext>().Container;
 
         private static void StartGame(bool tutorialDone = false)
         {
@@ -54,8 +36,6 @@ namespace Tests
             Runner.Load("Game");
             Runner.Frames(5);
         }
-
-        private static string Do(params string[] commands) => string.Concat(commands.Select(Runner.Command));
 
         private static void Restart()
         {
