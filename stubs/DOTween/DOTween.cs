@@ -44,14 +44,6 @@ namespace DG.Tweening
             return killed.Count;
         }
 
-        public static int KillAll(bool complete = false)
-        {
-            var killed = Running.ToList();
-            foreach (var tween in killed)
-                tween.Kill(complete);
-            return killed.Count;
-        }
-
         /// <summary>Advances every running tween by dt seconds (the runner calls it each frame).</summary>
         public static void Step(float dt)
         {

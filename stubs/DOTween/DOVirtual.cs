@@ -8,12 +8,5 @@ namespace DG.Tweening
         {
             return DOTween.Sequence().AppendInterval(delay).OnComplete(callback);
         }
-
-        /// <summary>Calls onVirtualUpdate with a value going from 'from' to 'to' over the duration.</summary>
-        public static Tweener Float(float from, float to, float duration, TweenCallback<float> onVirtualUpdate)
-        {
-            return DOTween.Add(new Tweener(duration, () => t => onVirtualUpdate(from + (to - from) * t)))
-                .SetEase(Ease.Linear);
-        }
     }
 }

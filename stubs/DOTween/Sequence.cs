@@ -27,42 +27,10 @@ namespace DG.Tweening
 
         public override float Duration() => _duration;
 
-        public Sequence Append(Tween tween)
-        {
-            _lastAppendStart = _duration;
-            return Insert(_duration, tween);
-        }
-
-        public Sequence Join(Tween tween)
-        {
-            return Insert(_lastAppendStart, tween);
-        }
-
-        public Sequence Insert(float atPosition, Tween tween)
-        {
-            DOTween.Remove(tween);
-            tween.InSequence = true;
-            _entries.Add(new Entry { At = atPosition, Tween = tween });
-            _duration = Math.Max(_duration, atPosition + tween.Delay + tween.Duration() * Math.Max(1, tween.Loops));
-            return this;
-        }
-
         public Sequence AppendInterval(float interval)
         {
             _lastAppendStart = _duration;
             _duration += interval;
-            return this;
-        }
-
-        public Sequence AppendCallback(TweenCallback callback)
-        {
-            return InsertCallback(_duration, callback);
-        }
-
-        public Sequence InsertCallback(float atPosition, TweenCallback callback)
-        {
-            _entries.Add(new Entry { At = atPosition, Callback = callback });
-            _duration = Math.Max(_duration, atPosition);
             return this;
         }
 

@@ -28,14 +28,6 @@ namespace DG.Tweening
 
         public abstract float Duration();
 
-        public bool IsActive() => !Killed;
-
-        public bool IsPlaying() => !Killed && Playing;
-
-        public bool IsComplete() => Killed && CompletedLoops >= Loops;
-
-        public float Elapsed() => ElapsedTime;
-
         /// <summary>Applies the value for the given time inside one loop (0..Duration).</summary>
         internal abstract void Apply(float time);
 
@@ -121,16 +113,6 @@ namespace DG.Tweening
         public void Complete()
         {
             Kill(true);
-        }
-
-        public void Play()
-        {
-            Playing = true;
-        }
-
-        public void Pause()
-        {
-            Playing = false;
         }
 
         internal float Evaluate(float time)

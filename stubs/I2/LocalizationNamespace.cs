@@ -1,8 +1,6 @@
-// Stand-in for the I2 Localization plugin (namespace I2.Loc). The two island windows only import
-// the namespace; the game's texts go through Acme.Localization.LocalizationManager.
+// Stand-in for the I2 Localization plugin (namespace I2.Loc): two island windows only import the namespace.
 namespace I2.Loc
 {
-    /// <summary>Holds the namespace; nothing in the project calls into it.</summary>
     public static class I2Plugin
     {
     }

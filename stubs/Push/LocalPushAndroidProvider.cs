@@ -21,16 +21,5 @@ namespace Push.Local
             _scheduled.Remove(id);
             Debug.Log("[Push] cancelled #" + id);
         }
-
-        public void CancelAll()
-        {
-            _scheduled.Clear();
-            Debug.Log("[Push] cancelled all");
-        }
-
-        public bool IsScheduled(int id)
-        {
-            return _scheduled.Contains(id);
-        }
     }
 }

@@ -37,18 +37,11 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SetStatic<T>(string fieldName, T val) { }
-
         public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
     {
         public AndroidJavaClass(string className) : base(className) { }
-    }
-
-    public class AndroidJavaProxy
-    {
-        public AndroidJavaProxy(string javaInterface) { }
     }
 }

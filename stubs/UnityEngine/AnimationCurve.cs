@@ -38,22 +38,6 @@ namespace UnityEngine
         public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
             new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
 
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            var tangent = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-        }
-
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value) => Linear(timeStart, value, timeEnd, value);
-
-        public int AddKey(float time, float value)
-        {
-            var list = new System.Collections.Generic.List<Keyframe>(keys) { new Keyframe(time, value) };
-            list.Sort((a, b) => a.time.CompareTo(b.time));
-            keys = list.ToArray();
-            return list.FindIndex(k => k.time == time);
-        }
-
         public float Evaluate(float time)
         {
             if (keys.Length == 0) return 0f;

@@ -29,7 +29,6 @@ namespace UnityEngine
             height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
             return true;
         }
-
     }
 
     public sealed class Sprite : Object
@@ -38,7 +37,6 @@ namespace UnityEngine
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f));
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
 

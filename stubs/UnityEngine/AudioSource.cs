@@ -4,10 +4,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
-        public bool loop { get; set; }
         public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = clip != null;
         public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
         public void Stop() => isPlaying = false;

@@ -28,18 +28,10 @@ namespace UnityEngine
 
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => _gameObject.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => _gameObject.TryGetComponent(out component);
-        public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
-        public Component[] GetComponents(Type type) => _gameObject.GetComponents(type);
         public T GetComponentInChildren<T>() => _gameObject.GetComponentInChildren<T>();
         public T GetComponentInChildren<T>(bool includeInactive) => _gameObject.GetComponentInChildren<T>(includeInactive);
         public Component GetComponentInChildren(Type type) => _gameObject.GetComponentInChildren(type);
-        public T[] GetComponentsInChildren<T>() => _gameObject.GetComponentsInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => _gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => _gameObject.GetComponentInParent<T>();
-        public T[] GetComponentsInParent<T>() => _gameObject.GetComponentsInParent<T>();
-        public void SendMessage(string methodName) => _gameObject.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => _gameObject.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component

@@ -13,11 +13,9 @@ namespace UnityEngine
     {
         internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
         internal MonoBehaviour Owner;
-        internal IEnumerator Routine;
         internal bool Done;
         internal int LastStep;
         internal float ResumeAt = float.MinValue;
-        internal bool Realtime;
         internal bool AtEndOfFrame;
         internal Coroutine WaitFor;
         internal CustomYieldInstruction Custom;

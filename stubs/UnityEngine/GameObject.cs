@@ -70,8 +70,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public bool isStatic { get; set; }
-
         public SceneManagement.Scene scene => SceneManagement.SceneManager.SceneOf(this);
 
         public T AddComponent<T>() where T : Component => (T) AddComponent(typeof(T));
@@ -86,12 +84,6 @@ namespace UnityEngine
                 if (!c.IsDestroyed && type.IsInstanceOfType(c))
                     return c;
             return null;
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
         }
 
         public T[] GetComponents<T>() => Components.Where(c => !c.IsDestroyed && c is T).Cast<T>().ToArray();
@@ -133,24 +125,8 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponentsInParent<T>()
-        {
-            var list = new List<T>();
-            for (var t = _transform; t != null; t = t.parent)
-                list.AddRange(t.gameObject.GetComponents<T>());
-            return list.ToArray();
-        }
-
-        public void SendMessage(string methodName) => EngineLoop.SendMessage(this, methodName, null);
-
-        public void SendMessage(string methodName, object value) => EngineLoop.SendMessage(this, methodName, value);
-
         public static GameObject Find(string name) => EngineLoop.FindGameObject(name);
 
         public static GameObject FindWithTag(string tag) => EngineLoop.LiveGameObjects().FirstOrDefault(go => go.activeInHierarchy && go.CompareTag(tag));
-
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-
-        public static GameObject[] FindGameObjectsWithTag(string tag) => EngineLoop.LiveGameObjects().Where(go => go.activeInHierarchy && go.CompareTag(tag)).ToArray();
     }
 }

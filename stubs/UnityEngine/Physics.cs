@@ -19,8 +19,6 @@ namespace UnityEngine
 
         public bool isTrigger { get; set; }
 
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
-
         /// <summary>Half size in local units, before the transform's scale.</summary>
         internal virtual Vector3 LocalExtents => new Vector3(0.5f, 0.5f, 0.5f);
 
@@ -91,54 +89,30 @@ namespace UnityEngine
         internal override Vector3 LocalExtents => direction == 0 ? new Vector3(height / 2f, radius, radius) : direction == 2 ? new Vector3(radius, radius, height / 2f) : new Vector3(radius, height / 2f, radius);
     }
 
-    [Flags]
-    public enum CollisionFlags
-    {
-        None = 0,
-        Sides = 1,
-        Above = 2,
-        Below = 4
-    }
-
     public class CharacterController : Collider
     {
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
         public Vector3 center { get; set; }
-        public float slopeLimit { get; set; } = 45f;
-        public float stepOffset { get; set; } = 0.3f;
         public float skinWidth { get; set; } = 0.08f;
-        public bool detectCollisions { get; set; } = true;
-        public bool isGrounded { get; private set; }
-        public Vector3 velocity { get; private set; }
-        public CollisionFlags collisionFlags { get; private set; }
         internal override Vector3 LocalCenter => center;
         internal override Vector3 LocalExtents => new Vector3(radius, height / 2f, radius);
 
         /// <summary>Moves by motion; a downward move stops on the top of a solid collider below.</summary>
-        public CollisionFlags Move(Vector3 motion)
+        public void Move(Vector3 motion)
         {
             var start = transform.position;
             var target = start + motion;
-            var flags = CollisionFlags.None;
             if (motion.y <= 0f)
             {
                 var bottom = transform.TransformPoint(center) + Vector3.down * (height / 2f * Math.Abs(transform.lossyScale.y));
                 var reach = -motion.y + skinWidth;
                 var ray = new Ray(bottom + Vector3.up * skinWidth, Vector3.down);
                 if (Physics.RaycastSolid(ray, reach + skinWidth, this, out var hit))
-                {
                     target.y = start.y + (hit.point.y - bottom.y);
-                    flags |= CollisionFlags.Below;
-                }
             }
             transform.position = target;
-            isGrounded = (flags & CollisionFlags.Below) != 0;
-            collisionFlags = flags;
-            velocity = Time.deltaTime > 0f ? (target - start) / Time.deltaTime : Vector3.zero;
-            return flags;
         }
-
     }
 
     /// <summary>Only marks a moving body (trigger messages need one on either side, as in Unity).</summary>
@@ -176,7 +150,6 @@ namespace UnityEngine
         public float distance { get; set; }
         public Collider collider { get; set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
     public struct Bounds
@@ -192,12 +165,8 @@ namespace UnityEngine
 
         public Vector3 center { get { return _center; } set { _center = value; } }
         public Vector3 size { get { return _extents * 2f; } set { _extents = value * 0.5f; } }
-        public Vector3 extents { get { return _extents; } set { _extents = value; } }
         public Vector3 min => _center - _extents;
         public Vector3 max => _center + _extents;
-
-        public bool Contains(Vector3 point) =>
-            point.x >= min.x && point.x <= max.x && point.y >= min.y && point.y <= max.y && point.z >= min.z && point.z <= max.z;
 
         public bool Intersects(Bounds other) =>
             min.x <= other.max.x && max.x >= other.min.x && min.y <= other.max.y && max.y >= other.min.y && min.z <= other.max.z && max.z >= other.min.z;
@@ -205,14 +174,6 @@ namespace UnityEngine
         public Vector3 ClosestPoint(Vector3 point) => Vector3.Min(Vector3.Max(point, min), max);
 
         public float SqrDistance(Vector3 point) => (ClosestPoint(point) - point).sqrMagnitude;
-
-        public void Encapsulate(Vector3 point)
-        {
-            var newMin = Vector3.Min(min, point);
-            var newMax = Vector3.Max(max, point);
-            _center = (newMin + newMax) * 0.5f;
-            _extents = (newMax - newMin) * 0.5f;
-        }
 
         public bool IntersectRay(Ray ray, out float distance)
         {
@@ -251,12 +212,6 @@ namespace UnityEngine
 
         [SerializeField] private int m_Mask;
 
-        public int value
-        {
-            get { return m_Mask; }
-            set { m_Mask = value; }
-        }
-
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
 
@@ -269,8 +224,6 @@ namespace UnityEngine
             _names.Add(layerName);
             return _names.Count - 1;
         }
-
-        public static string LayerToName(int layer) => layer >= 0 && layer < _names.Count ? _names[layer] : string.Empty;
 
         public static int GetMask(params string[] layerNames)
         {
@@ -288,7 +241,6 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = ~4;
         public const int AllLayers = -1;
-        public const int IgnoreRaycastLayer = 4;
 
         public static bool queriesHitTriggers { get; set; } = true;
 

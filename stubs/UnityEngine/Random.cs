@@ -15,8 +15,6 @@ namespace UnityEngine
 
         internal static void Reset() => _random = Create();
 
-        public static void InitState(int seed) => _random = new System.Random(seed);
-
         /// <summary>Integer in [min, max) (max when min == max).</summary>
         public static int Range(int min, int max) => min >= max ? min : _random.Next(min, max);
 
@@ -24,43 +22,5 @@ namespace UnityEngine
         public static float Range(float min, float max) => min + (max - min) * value;
 
         public static float value => (float) _random.NextDouble();
-
-        public static Vector3 insideUnitSphere
-        {
-            get
-            {
-                while (true)
-                {
-                    var v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-                    if (v.sqrMagnitude <= 1f) return v;
-                }
-            }
-        }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                while (true)
-                {
-                    var v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-                    if (v.sqrMagnitude <= 1f) return v;
-                }
-            }
-        }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                while (true)
-                {
-                    var v = insideUnitSphere;
-                    if (v.sqrMagnitude > 1E-06f) return v.normalized;
-                }
-            }
-        }
-
-        public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
     }
 }

@@ -4,41 +4,14 @@ namespace UnityEngine
     public static class Time
     {
         private static float _time;
-        private static float _unscaledTime;
-        private static float _timeScale = 1f;
 
         public static float time => _time;
-        public static float timeSinceLevelLoad => _time - _levelLoadTime;
-        public static float unscaledTime => _unscaledTime;
-        public static float realtimeSinceStartup => _unscaledTime;
-        public static float deltaTime => EngineLoop.FrameTime * _timeScale;
-        public static float unscaledDeltaTime => EngineLoop.FrameTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float smoothDeltaTime => deltaTime;
-        public static int frameCount => EngineLoop.FrameCount;
+        public static float unscaledTime => _time;
+        public static float realtimeSinceStartup => _time;
+        public static float deltaTime => EngineLoop.FrameTime;
 
-        public static float timeScale
-        {
-            get { return _timeScale; }
-            set { _timeScale = value < 0f ? 0f : value; }
-        }
+        internal static void Advance(float seconds) => _time += seconds;
 
-        private static float _levelLoadTime;
-
-        internal static void Advance(float seconds)
-        {
-            _time += seconds * _timeScale;
-            _unscaledTime += seconds;
-        }
-
-        internal static void LevelLoaded() => _levelLoadTime = _time;
-
-        internal static void Reset()
-        {
-            _time = 0f;
-            _unscaledTime = 0f;
-            _timeScale = 1f;
-            _levelLoadTime = 0f;
-        }
+        internal static void Reset() => _time = 0f;
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.WWW over HttpClient (which honours the http_proxy setting). The request is
-// made when the WWW is created; text, bytes, texture and error are ready when the coroutine resumes.
+// made when the WWW is created; text, texture and error are ready when the coroutine resumes.
 using System;
 using System.Net.Http;
 using System.Text;
@@ -32,10 +32,7 @@ namespace UnityEngine
         }
 
         public string url { get; }
-        public bool isDone => true;
-        public float progress => 1f;
         public string error => _error;
-        public byte[] bytes => _bytes;
         public string text => Encoding.UTF8.GetString(_bytes);
 
         public Texture2D texture

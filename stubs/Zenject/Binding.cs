@@ -19,8 +19,7 @@ namespace Zenject
     internal enum BindingScope
     {
         Transient,
-        Single,
-        Cached
+        Single
     }
 
     internal class Binding

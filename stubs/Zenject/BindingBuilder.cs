@@ -34,12 +34,6 @@ namespace Zenject
             return this;
         }
 
-        public BindingBuilder<TContract> FromNew()
-        {
-            Binding.Source = BindingSource.New;
-            return this;
-        }
-
         public BindingBuilder<TContract> FromInstance(TContract instance)
         {
             Binding.Source = BindingSource.Instance;
@@ -87,18 +81,6 @@ namespace Zenject
             return this;
         }
 
-        public BindingBuilder<TContract> AsCached()
-        {
-            Binding.Scope = BindingScope.Cached;
-            return this;
-        }
-
-        public BindingBuilder<TContract> AsTransient()
-        {
-            Binding.Scope = BindingScope.Transient;
-            return this;
-        }
-
         public BindingBuilder<TContract> NonLazy()
         {
             Binding.NonLazy = true;
@@ -114,12 +96,6 @@ namespace Zenject
         {
             Binding.Condition = context => context.ObjectType != null &&
                                            targets.Any(t => t.IsAssignableFrom(context.ObjectType));
-            return this;
-        }
-
-        public BindingBuilder<TContract> When(Func<InjectContext, bool> condition)
-        {
-            Binding.Condition = condition;
             return this;
         }
     }

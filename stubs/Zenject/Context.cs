@@ -23,8 +23,6 @@ namespace Zenject
 
         public DiContainer Container { get; private set; }
 
-        public bool IsRunning => _ran && !_disposed;
-
         protected abstract DiContainer CreateContainer();
 
         /// <summary>

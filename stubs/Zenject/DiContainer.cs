@@ -56,11 +56,6 @@ namespace Zenject
             return new BindingBuilder<T>(AddBinding(typeof(T), contracts));
         }
 
-        public BindingBuilder<T> BindInterfacesTo<T>()
-        {
-            return new BindingBuilder<T>(AddBinding(typeof(T), typeof(T).GetInterfaces()));
-        }
-
         public BindingBuilder<TContract> BindInstance<TContract>(TContract instance)
         {
             return Bind<TContract>().FromInstance(instance);
@@ -70,11 +65,6 @@ namespace Zenject
         public BindingBuilder<TSignal> DeclareSignal<TSignal>()
         {
             return Bind<TSignal>().AsSingle();
-        }
-
-        public bool HasBinding<TContract>()
-        {
-            return FindBinding(new InjectContext(this, typeof(TContract))) != null;
         }
 
         public void QueueForInject(object instance)
@@ -115,11 +105,6 @@ namespace Zenject
         public TContract TryResolve<TContract>() where TContract : class
         {
             return (TContract)Resolve(new InjectContext(this, typeof(TContract)) { Optional = true });
-        }
-
-        public TContract TryResolveId<TContract>(object id) where TContract : class
-        {
-            return (TContract)Resolve(new InjectContext(this, typeof(TContract), id) { Optional = true });
         }
 
         public List<TContract> ResolveAll<TContract>()
@@ -303,23 +288,6 @@ namespace Zenject
             if (component == null)
                 throw new ZenjectException("Prefab '" + prefab.name + "' has no component '" + type.FullName + "'");
             return component;
-        }
-
-        public T InstantiateComponent<T>(GameObject gameObject) where T : Component
-        {
-            return (T)InstantiateComponent(typeof(T), gameObject);
-        }
-
-        public Component InstantiateComponent(Type type, GameObject gameObject)
-        {
-            var component = gameObject.AddComponent(type);
-            Inject(component);
-            return component;
-        }
-
-        public T InstantiateComponentOnNewGameObject<T>(string name = null) where T : Component
-        {
-            return (T)CreateComponentOnNewGameObject(typeof(T), name ?? typeof(T).Name, null);
         }
 
         internal object InstantiateType(Type type, IEnumerable<object> extraArgs, InjectContext parent)

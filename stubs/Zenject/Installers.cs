@@ -32,9 +32,5 @@ namespace Zenject
 
     public abstract class Installer<TDerived> : InstallerBase where TDerived : Installer<TDerived>
     {
-        public static void Install(DiContainer container)
-        {
-            container.Instantiate<TDerived>().InstallBindings();
-        }
     }
 }

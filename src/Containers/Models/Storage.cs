@@ -31,7 +31,6 @@ namespace Containers.Models
         }
 
         public string Uid => _settings.Uid;
-        public bool Resizable => _settings.Resizable;
         public Cell[] Cells => _cells;
         public int Length => _cells.Length;
 

@@ -6,7 +6,6 @@ namespace Push.Local
     public enum LocalPushIDs
     {
         First = 1,
-        Second = 2,
         Third = 3
     }
 }

@@ -9,7 +9,6 @@ namespace Things.Enums
         Food,
         Consumable,
         Tools,
-        Weapon,
         Build,
         SingleBuild,
         Special

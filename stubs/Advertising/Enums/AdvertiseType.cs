@@ -4,8 +4,6 @@ namespace Advertising.Enums
     public enum AdvertiseType
     {
         Video,
-        Vast,
-        Interstitial,
-        Banner
+        Vast
     }
 }

@@ -4,7 +4,6 @@ namespace Advertising.Enums
     public enum BannerPosition
     {
         Top,
-        Bottom,
         MIDDLE_BOTTOM
     }
 }

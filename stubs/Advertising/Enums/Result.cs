@@ -12,7 +12,6 @@ namespace Advertising.Enums
         UnSuccess = Failed,
         NotAvailable = Failed,
         NotConnected = Failed,
-        Skipped = 2,
         NeedShow = 3
     }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
-        public int GetPersistentEventCount() => 0;
         public abstract void RemoveAllListeners();
     }
 
@@ -21,7 +20,6 @@ namespace UnityEngine.Events
         private List<UnityAction> Listeners => _listeners ?? (_listeners = new List<UnityAction>());
 
         public void AddListener(UnityAction call) => Listeners.Add(call);
-        public void RemoveListener(UnityAction call) => Listeners.Remove(call);
         public override void RemoveAllListeners() => Listeners.Clear();
 
         public void Invoke()
@@ -37,7 +35,6 @@ namespace UnityEngine.Events
         private List<UnityAction<T0>> Listeners => _listeners ?? (_listeners = new List<UnityAction<T0>>());
 
         public void AddListener(UnityAction<T0> call) => Listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Listeners.Remove(call);
         public override void RemoveAllListeners() => Listeners.Clear();
 
         public void Invoke(T0 arg0)

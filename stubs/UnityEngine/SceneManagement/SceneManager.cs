@@ -14,11 +14,7 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName) => EngineLoop.PendingScene = sceneName;
 
         /// <summary>Called by the host when it has set a scene up.</summary>
-        public static void SetActiveSceneName(string name)
-        {
-            _active = name;
-            Time.LevelLoaded();
-        }
+        public static void SetActiveSceneName(string name) => _active = name;
 
         internal static Scene SceneOf(GameObject go) => go.transform.root.gameObject.KeepOnLoad ? new Scene("DontDestroyOnLoad") : GetActiveScene();
     }

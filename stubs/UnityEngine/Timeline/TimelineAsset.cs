@@ -1,11 +1,7 @@
-// Stand-in for UnityEngine.Timeline.TimelineAsset: a playable asset with a fixed duration (seconds).
-using UnityEngine.Playables;
-
+// Stand-in for UnityEngine.Timeline.TimelineAsset: only a field type here.
 namespace UnityEngine.Timeline
 {
-    public class TimelineAsset : PlayableAsset
+    public class TimelineAsset : ScriptableObject
     {
-        public float durationSeconds = 1f;
-        public override double duration => durationSeconds;
     }
 }

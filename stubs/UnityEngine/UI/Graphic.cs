@@ -11,14 +11,10 @@ namespace UnityEngine.UI
             get { return _color; }
             set { _color = value; }
         }
-
-        public bool raycastTarget { get; set; } = true;
-        public RectTransform rectTransform => transform as RectTransform;
     }
 
     public class MaskableGraphic : Graphic
     {
-        public bool maskable { get; set; } = true;
     }
 
     public class Text : MaskableGraphic
@@ -30,8 +26,6 @@ namespace UnityEngine.UI
             get { return _text; }
             set { _text = value ?? string.Empty; }
         }
-
-        public int fontSize { get; set; } = 14;
     }
 
     public class Image : MaskableGraphic
@@ -39,35 +33,11 @@ namespace UnityEngine.UI
         private float _fillAmount = 1f;
 
         public Sprite sprite { get; set; }
-        public Sprite overrideSprite { get { return sprite; } set { sprite = value; } }
-        public Type type { get; set; }
-        public FillMethod fillMethod { get; set; }
-        public int fillOrigin { get; set; }
-        public bool fillClockwise { get; set; } = true;
-        public bool preserveAspect { get; set; }
-        public bool fillCenter { get; set; } = true;
 
         public float fillAmount
         {
             get { return _fillAmount; }
             set { _fillAmount = Mathf.Clamp01(value); }
-        }
-
-        public enum Type
-        {
-            Simple,
-            Sliced,
-            Tiled,
-            Filled
-        }
-
-        public enum FillMethod
-        {
-            Horizontal,
-            Vertical,
-            Radial90,
-            Radial180,
-            Radial360
         }
     }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine.UI
 {
     public class UIBehaviour : MonoBehaviour
     {
-        public bool IsActive() => isActiveAndEnabled;
     }
 
     public class Selectable : UIBehaviour
@@ -22,7 +21,6 @@ namespace UnityEngine.UI
 
         public Graphic targetGraphic { get; set; }
         public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
-        public Transition transition { get; set; }
 
         /// <summary>Interactable itself and not blocked by a CanvasGroup above it.</summary>
         public virtual bool IsInteractable()
@@ -36,16 +34,6 @@ namespace UnityEngine.UI
                 if (group.ignoreParentGroups) break;
             }
             return true;
-        }
-
-        public virtual void Select() { }
-
-        public enum Transition
-        {
-            None,
-            ColorTint,
-            SpriteSwap,
-            Animation
         }
     }
 
@@ -75,15 +63,12 @@ namespace UnityEngine.UI
         private bool _isOn;
 
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-        public Graphic graphic { get; set; }
 
         public bool isOn
         {
             get { return _isOn; }
             set { Set(value, true); }
         }
-
-        public void SetIsOnWithoutNotify(bool value) => Set(value, false);
 
         private void Set(bool value, bool notify)
         {
@@ -111,9 +96,6 @@ namespace UnityEngine.UI
 
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
         public bool wholeNumbers { get; set; }
-        public RectTransform fillRect { get; set; }
-        public RectTransform handleRect { get; set; }
-        public Direction direction { get; set; }
 
         public float minValue
         {
@@ -133,14 +115,6 @@ namespace UnityEngine.UI
             set { Set(value, true); }
         }
 
-        public float normalizedValue
-        {
-            get { return Mathf.Approximately(_minValue, _maxValue) ? 0f : Mathf.InverseLerp(_minValue, _maxValue, _value); }
-            set { this.value = Mathf.Lerp(_minValue, _maxValue, value); }
-        }
-
-        public void SetValueWithoutNotify(float input) => Set(input, false);
-
         private void Set(float input, bool notify)
         {
             var v = Mathf.Clamp(input, Math.Min(_minValue, _maxValue), Math.Max(_minValue, _maxValue));
@@ -153,14 +127,6 @@ namespace UnityEngine.UI
         [Serializable]
         public class SliderEvent : UnityEvent<float>
         {
-        }
-
-        public enum Direction
-        {
-            LeftToRight,
-            RightToLeft,
-            BottomToTop,
-            TopToBottom
         }
     }
 }

@@ -30,8 +30,6 @@ namespace Survival.Ai.Enemy
 
         public Transform BaseTransform => transform;
 
-        public bool IsDead => _isDead;
-
         /// <summary>
         /// Called by the enemy's manager: the model gives the full health; onHit gets the health
         /// left as 0..1 after each hit, onDie runs once when it reaches 0.

@@ -1,8 +1,6 @@
 namespace Acme.Gui.Controllers.Panels
 {
-    /// <summary>
-    /// The namespace ChristmasManager imports; nothing in it is called by the game's code.
-    /// </summary>
+    /// <summary>Holds the namespace ChristmasManager imports.</summary>
     internal static class PanelControllers
     {
     }
