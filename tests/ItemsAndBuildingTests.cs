@@ -169,6 +169,38 @@ namespace Tests
         }
 
         [Fact]
+        public void ClosedChestBreaksAfterVideoAndOpenChestLootIsDoubled()
+        {
+            StartGame();
+            var manager = Scene.Resolve<DropContainerManager>();
+            Chest(manager, "LockedBox", DropContainerManager.Container.ContainerType.StorageClose);
+            Assert.Contains("_dropContainerClosed/", Runner.Screen());
+            Do("click _onBreak", "frames 1");
+            Assert.Contains("_dropContainer/_header", Runner.Screen());
+
+            Do("click _close", "frames 1");
+            Chest(manager, "WoodenBox", DropContainerManager.Container.ContainerType.StorageOpen);
+            var loot = manager.Current.ItemsToDrop.Cells.First(c => !c.IsEmpty());
+            var uid = loot.Thing.Uid.Uid;
+            var before = Count(Backpack, uid) + Count(Scene.ResolveId<IStorage>("belt"), uid);
+            var quantity = loot.Quantity;
+            Do("click _onTakeAll", "frames 1", "click _doubleReward/_video", "frames 1");
+            Assert.Equal(before + 2 * quantity, Count(Backpack, uid) + Count(Scene.ResolveId<IStorage>("belt"), uid));
+        }
+
+        private static GameObject Chest(DropContainerManager manager, string uid, DropContainerManager.Container.ContainerType type)
+        {
+            var go = new GameObject(uid);
+            var drop = go.AddComponent<DropContainerComponent>();
+            drop.Uid = uid;
+            drop.Type = type;
+            manager.CreateContainer(drop);
+            manager.OpenContainer(go);
+            Do("frames 1");
+            return go;
+        }
+
+        [Fact]
         public void StationsFillAndEmpty()
         {
             StartGame();
