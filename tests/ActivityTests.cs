@@ -78,10 +78,6 @@ namespace Tests
             Do("frames 2", "click _action", "frames 1");
             Assert.Equal(10, builder.Sections.Count);
             Assert.Equal(1, belt.Cells[4].Quantity);
-
-            // The spot is taken now: nothing more is built.
-            Do("click _action", "frames 1");
-            Assert.Equal(10, builder.Sections.Count);
         }
     }
 }

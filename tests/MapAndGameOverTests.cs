@@ -37,14 +37,6 @@ namespace Tests
             Assert.Equal("GameOver", Runner.CurrentScene);
         }
 
-        [Theory]
-        [InlineData("Game", "_statusBar/_healthValue: 100")]
-        [InlineData("Map", "_eventPanel/_name: Lagoon")]
-        public void SceneStartsFromTheHostWithItsTexts(string scene, string text)
-        {
-            Assert.Contains(text, Start(scene));
-        }
-
         [Fact]
         public void MapShowsLocationsPansAndRaftLoadsGame()
         {

@@ -7,8 +7,8 @@ using UnityEngine;
 namespace Survival.Helpers
 {
     /// <summary>
-    /// The game's interstitial rule: windows ask for one when they close, and one is shown only
-    /// when online and at least Interval seconds after the game started or the last one played.
+    /// The game's interstitial rule: windows ask for one when they close, and one is asked for only
+    /// at least Interval seconds after the game started or the last one was asked for.
     /// </summary>
     public class InterstitialController
     {
@@ -28,8 +28,6 @@ namespace Survival.Helpers
         public void Show()
         {
             if (Time.realtimeSinceStartup - _lastShow < Interval)
-                return;
-            if (Application.internetReachability == NetworkReachability.NotReachable)
                 return;
 
             _lastShow = Time.realtimeSinceStartup;

@@ -127,7 +127,6 @@ namespace Survival.Models
         private static int Count(Storage storage, string uid)
         {
             var count = 0;
-            if (storage == null) return 0;
             foreach (var cell in storage.Cells)
             {
                 if (!cell.IsEmpty() && cell.Thing.Uid.Uid == uid) count += cell.Quantity;

@@ -22,7 +22,7 @@ namespace DefaultNamespace.Survival.Ai.Enemy.ZombieSwimmerAI
 
         private void Update()
         {
-            if (_isPause || _isStop || _player == null)
+            if (_isPause || _isStop)
                 return;
             if (CurrentAnimation == "Die")
             {
