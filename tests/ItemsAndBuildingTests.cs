@@ -112,12 +112,11 @@ namespace Tests
         public void BackpackExtensionPaysAndResizes()
         {
             StartGame();
-            Scene.Resolve<WindowsController>().Window<NotEnoughSpacePopupManager>().Fire();
-            Do("frames 1");
-            Assert.Contains("_cost: 100", Runner.Screen());
+            Do("click _backpack", "frames 1", "click _dragInventory/_extend", "frames 1");
+            Assert.Contains("_notEnoughSpace/_cost: 100", Runner.Screen());
 
-            Do("click _extend", "frames 1");
-            Assert.Equal(20, Backpack.Length);
+            Do("click _notEnoughSpace/_extend", "frames 1", "click Backpack.0", "click Backpack.19", "frames 1");
+            Assert.Equal("Wood 5", Cell("Backpack.19"));
             Assert.Equal(100000 - 100, Scene.Resolve<SaveGameManager>().GetPlayer().Dublon);
         }
 

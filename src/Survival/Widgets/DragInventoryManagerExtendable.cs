@@ -8,7 +8,8 @@ namespace Survival.Widgets
 {
     /// <summary>
     /// The backpack window's main panel: the (extendable) backpack and the belt. Things move by
-    /// clicking a cell and then another; Use eats or drinks the picked thing.
+    /// clicking a cell and then another; Use eats or drinks the picked thing; Extend opens the
+    /// backpack extension popup.
     /// </summary>
     public class DragInventoryManagerExtendable : IBackpack
     {
@@ -18,9 +19,11 @@ namespace Survival.Widgets
         private readonly IStorage _backpack;
         private readonly IStorage _belt;
         private readonly Consumator _consumator;
+        private readonly InventoryObserver.Transitions _transitions;
 
         public DragInventoryManagerExtendable(UIDragInventoryPanel view, SelectionManager selection, UIDragItem dragItem,
-            [Inject(Id = "backpack")] IStorage backpack, [Inject(Id = "belt")] IStorage belt, Consumator consumator)
+            [Inject(Id = "backpack")] IStorage backpack, [Inject(Id = "belt")] IStorage belt, Consumator consumator,
+            InventoryObserver.Transitions transitions)
         {
             _view = view;
             _selection = selection;
@@ -28,6 +31,7 @@ namespace Survival.Widgets
             _backpack = backpack;
             _belt = belt;
             _consumator = consumator;
+            _transitions = transitions;
         }
 
         public string Uid => "DragInventoryExtendable";
@@ -48,7 +52,7 @@ namespace Survival.Widgets
         public void Listen()
         {
             _view.Set("Backpack", _backpack, _belt);
-            _view.Listen(_selection.OnClick, _selection.OnDrag, _dragItem, OnUse);
+            _view.Listen(_selection.OnClick, _selection.OnDrag, _dragItem, OnUse, _transitions.NotEnoughSpace.Fire);
             _selection.Listen(_view.Refresh);
             _backpack.Listen(_view.Refresh);
             _belt.Listen(_view.Refresh);
