@@ -172,32 +172,25 @@ namespace Tests
         public void ClosedChestBreaksAfterVideoAndOpenChestLootIsDoubled()
         {
             StartGame();
-            var manager = Scene.Resolve<DropContainerManager>();
-            Chest(manager, "LockedBox", DropContainerManager.Container.ContainerType.StorageClose);
-            Assert.Contains("_dropContainerClosed/", Runner.Screen());
+            Do("click Marker.Island.1/_button", "click _swimToIsland/_button", "click _swimIsland/_video", "frames 2");
+            var marker = "click Marker." + GameObject.Find("DropContainer.LockedBox").GetInstanceID() + "/_button";
+            Do(marker, "frames 1");
+            Assert.Contains("_dropContainerClosed/_inventory/_prefab(Clone)/_name: Stone", Runner.Screen());
+            Environment.SetEnvironmentVariable("PROGRAM_OFFLINE", "1");
             Do("click _onBreak", "frames 1");
-            Assert.Contains("_dropContainer/_header", Runner.Screen());
+            Assert.Contains("_alertAttention/_description: Check your internet connection", Runner.Screen());
+            var manager = Scene.Resolve<DropContainerManager>();
+            Assert.Equal(DropContainerManager.Container.ContainerType.StorageClose, manager.Current.Type);
 
-            Do("click _close", "frames 1");
-            Chest(manager, "WoodenBox", DropContainerManager.Container.ContainerType.StorageOpen);
+            Environment.SetEnvironmentVariable("PROGRAM_OFFLINE", null);
+            Do(marker, "frames 1", "click _onBreak", "frames 1");
+            Assert.Contains("_dropContainer/_header", Runner.Screen());
             var loot = manager.Current.ItemsToDrop.Cells.First(c => !c.IsEmpty());
             var uid = loot.Thing.Uid.Uid;
             var before = Count(Backpack, uid) + Count(Scene.ResolveId<IStorage>("belt"), uid);
             var quantity = loot.Quantity;
             Do("click _onTakeAll", "frames 1", "click _doubleReward/_video", "frames 1");
             Assert.Equal(before + 2 * quantity, Count(Backpack, uid) + Count(Scene.ResolveId<IStorage>("belt"), uid));
-        }
-
-        private static GameObject Chest(DropContainerManager manager, string uid, DropContainerManager.Container.ContainerType type)
-        {
-            var go = new GameObject(uid);
-            var drop = go.AddComponent<DropContainerComponent>();
-            drop.Uid = uid;
-            drop.Type = type;
-            manager.CreateContainer(drop);
-            manager.OpenContainer(go);
-            Do("frames 1");
-            return go;
         }
 
         [Fact]

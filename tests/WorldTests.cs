@@ -237,11 +237,11 @@ namespace Tests
             Assert.True(Vector3.Distance(player.position, new Vector3(250, 1, 0)) < 1f);
 
             Do("drag _move 1 0", "frames 2500");
-            Assert.Equal("2", Shown("_backToRaft/_containers"));
+            Assert.Equal("3", Shown("_backToRaft/_containers"));
             Do("release _move", "click _backToRaft/_backToRaft", "frames 60");
             Assert.True(player.position.magnitude < 10f);
             var island = Scene.Resolve<IslandsGenerator>().IslandManagers.Single().GetModel();
-            Assert.Equal(2, island.Containers.Count);
+            Assert.Equal(3, island.Containers.Count);
             Do("click Marker.Island.1/_button", "frames 1");
             Assert.StartsWith("00:59:5", Shown("_swimToIsland/_waitingTimer"));
             Do("click _swimToIsland/_button", "frames 1");

@@ -159,13 +159,16 @@ namespace DefaultNamespace.Survival.Islands
             for (int i = 0; i < island.Containers.Count; i++)
             {
                 var uid = island.Containers[i];
+                var container = _dropContainers.Get(uid);
                 var angle = i * Mathf.PI * 2f / island.Containers.Count;
                 model.Containers.Add(new DropContainersForIsland
                 {
-                    Container = _dropContainers.Get(uid),
+                    Container = container,
                     Type = uid == "DublonStatic"
                         ? DropContainerManager.Container.ContainerType.Dublon
-                        : DropContainerManager.Container.ContainerType.StorageOpen,
+                        : container.ClosedContainer.Items.Count > 0
+                            ? DropContainerManager.Container.ContainerType.StorageClose
+                            : DropContainerManager.Container.ContainerType.StorageOpen,
                     Offset = new Vector3(Mathf.Cos(angle), 0f, Mathf.Sin(angle)) * 3f
                 });
             }
