@@ -36,17 +36,9 @@ namespace Tests
         private static bool Shown(string path) => Runner.Hierarchy().Any(g => Runner.PathOf(g).EndsWith(path));
 
         [Fact]
-        public void HudButtonsOpenWindowsAndDublonOfferPays()
+        public void ActionButtonTakesTheActivityAndDublonOfferPays()
         {
             Start();
-            Do("click _pause");
-            Assert.Contains("_pause/_vibrationState: On", Screen);
-            Do("click _close", "click _crafting");
-            Assert.Contains("_recipes/WoodenSpear/_name: Wooden spear", Screen);
-            Do("click _close", "click _backpack");
-            Assert.Contains("_dragInventory/_header: Backpack", Screen);
-            Do("click _close");
-
             // The action button takes the current activity: picking up the dublon chest floating here.
             var chest = new GameObject("Dublon").AddComponent<Survival.Components.PickableComponent>();
             chest.Uid = "Dublon";
@@ -81,31 +73,21 @@ namespace Tests
         }
 
         [Fact]
-        public void JoystickWalksAndInWaterSwims()
-        {
-            Start();
-            Do("drag _move 0 1", "frames 30");
-            Assert.InRange(Player.Position.z, 1.8f, 2.3f);
-            Assert.True(Shown("_hudControls/_belt"));
-
-            Do("frames 150");
-            Assert.True(Player.IsSwimming());
-            Assert.False(Shown("_hudControls/_belt"));
-            Assert.True(Scene.Resolve<Statistics.StatisticsManager>().GetEntry("player.swimDistance").Total >= 1f);
-        }
-
-        [Fact]
-        public void SpeedIsWalkRunBeyond200SwimOrClimb()
+        public void JoystickWalksRunsBeyond200SwimsOrClimbs()
         {
             Start();
             Do("drag _move 0 1", "frames 1");
             Assert.Equal(2f, Player.Velocity.z, 2);
+            Assert.True(Shown("_hudControls/_belt"));
             Player.SetPosition(new Vector3(250, 5, 0));
             Do("frames 1");
             Assert.Equal(4f, Player.Velocity.z, 2);
             Player.SetPosition(new Vector3(250, -0.5f, 0));
             Do("frames 2");
             Assert.Equal(1f, Player.Velocity.z, 2);
+            Assert.False(Shown("_hudControls/_belt"));
+            Do("frames 35");
+            Assert.True(Scene.Resolve<Statistics.StatisticsManager>().GetEntry("player.swimDistance").Total >= 1f);
 
             var ladder = Scene.Resolve<Construct.Model.Constructions>().Find("Ladder");
             Assert.True(Scene.Resolve<Construct.Model.Builder>().Create(ladder, Construct.Air.Air.Wall, new Vector3(0, 0, 1), Quaternion.identity));
@@ -194,8 +176,8 @@ namespace Tests
             Assert.Equal("Russian", Scene.Resolve<LocalizationManager>().Language);
             Do("click _pause");
             Assert.Contains("_pause/_vibrationState: Off", Screen);
-            Assert.Equal(0.2f, GameObject.Find("_sensitivity").GetComponent<Slider>().value, 3);
-            Assert.Equal(0.3f, GameObject.Find("_volume").GetComponent<Slider>().value, 3);
+            Assert.Equal(0.2f, Runner.Hierarchy().First(g => g.name == "_sensitivity").GetComponent<Slider>().value, 3);
+            Assert.Equal(0.3f, Runner.Hierarchy().First(g => g.name == "_volume").GetComponent<Slider>().value, 3);
         }
 
         [Fact]

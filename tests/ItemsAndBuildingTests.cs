@@ -221,19 +221,15 @@ namespace Tests
             Assert.Equal("Wood 5", Cell("Backpack.5"));
             Do("click _close", "frames 1");
 
-            // Collector: makes a water bottle every 3 seconds, collected into the backpack.
+            // Collector: makes a water bottle every 3 seconds; its clock set far back, it has filled
+            // its 4 cells of 5, and the 2 open ones are collected into the backpack.
             builder.Create(constructions.Find("RainCatcher"), Construct.Air.Air.Center, new Vector3(0, 0, 1), Quaternion.identity);
-            stations.Select(builder.Sections.Last());
+            stations.Select(builder.Sections.Last()).Manufacture.Time = 1;
             backpackWindow.Fire("Collector");
-            var end = DateTime.UtcNow.AddSeconds(3.5);
-            while (DateTime.UtcNow < end)
-            {
-                Runner.Frames(5);
-            }
-
-            Assert.Equal("WaterBottle 1", Cell("Output.0"));
+            Do("frames 40");
+            Assert.Equal("WaterBottle 5", Cell("Output.3"));
             Do("click _collect", "frames 1");
-            Assert.Equal(2, Count(Backpack, "WaterBottle"));
+            Assert.Equal(11, Count(Backpack, "WaterBottle"));
             Do("click _close", "frames 1");
 
             // Christmas tree: the four toys hang on the tree and give gifts.
@@ -299,7 +295,7 @@ namespace Tests
             Assert.True(first.Position.z < z);
 
             Do("frames 3000");
-            Assert.Contains(Object.FindObjectsOfType<PickableComponent>(true), p => !p.gameObject.activeSelf);
+            Assert.Contains(floating, f => !f.gameObject.activeSelf);
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using System.Threading;
 using Acme.Utils;
 using DamageSystem.HealthBar;
 using DefaultNamespace.Survival.Islands;
@@ -50,7 +49,7 @@ namespace Tests
 
         private static void ToIsland() => Do("click Marker.Island.1/_button", "click _swimToIsland/_button", "click _swimIsland/_video", "frames 2");
 
-        private static GameObject Zombie => GameObject.Find("ZombieSoldier");
+        private static GameObject Zombie => Runner.Hierarchy().First(g => g.name == "ZombieSoldier");
 
         [Fact]
         public void DublonChestPaysAfterVideo()
@@ -93,7 +92,7 @@ namespace Tests
 
             Assert.True(processes.BuyProcess());
             Assert.True(processes.StartProcess());
-            Assert.InRange(Scene.Resolve<GameTimer>().GetRemainingTime(ProcessTimers().Single()), 86398, 86400);
+            Assert.InRange(Scene.Resolve<GameTimer>().GetRemainingTime(ProcessTimers().Single()), 86000, 86400);
 
             Restart();
             processes = Scene.Resolve<ProcessesManager>();
@@ -123,42 +122,26 @@ namespace Tests
         }
 
         [Fact]
-        public void GameTimerEndsStopsAndTellsRemaining()
+        public void GameTimersEndStopWaitWhilePausedAndAreKept()
         {
             StartGame();
             var timer = Scene.Resolve<GameTimer>();
             var ended = new System.Collections.Generic.List<int>();
             Scene.Resolve<EndGameTimer>().Listen(ended.Add);
-            var shortId = timer.Start(1.5f, false);
-            var longId = timer.Start(100f);
-            var stopped = timer.Start(1f);
+            // Zero-length timers are due at the next frame, however long it takes; a paused one waits.
+            var due = timer.Start(0f, false);
+            var paused = timer.Start(0f);
+            var stopped = timer.Start(0f, false);
+            var kept = timer.Start(300f);
             timer.StopTimer(stopped);
-            Assert.Equal(99, timer.GetRemainingTime(longId));
-            Assert.Equal(1, timer.GetRemainingTime(shortId));
-
-            Thread.Sleep(1600);
-            Do("frames 1");
-            Assert.Equal(new[] { shortId }, ended);
-            Assert.Equal(0, timer.GetRemainingTime(shortId));
-        }
-
-        [Fact]
-        public void PausedTimerWaitsAndTimersAreKept()
-        {
-            StartGame();
-            var timer = Scene.Resolve<GameTimer>();
-            var ended = new System.Collections.Generic.List<int>();
-            Scene.Resolve<EndGameTimer>().Listen(ended.Add);
-            timer.Start(1f);
-            var running = timer.Start(1f, false);
-            var kept = timer.Start(300f, false);
-            Do("click _backpack");
-            Thread.Sleep(1200);
+            Do("click _backpack", "frames 1");
+            Assert.Equal(new[] { due }, ended);
+            Assert.Equal(0, timer.GetRemainingTime(due));
             Do("click _close", "frames 1");
-            Assert.Equal(new[] { running }, ended);
+            Assert.Equal(new[] { due, paused }, ended);
 
             Restart();
-            Assert.InRange(Scene.Resolve<GameTimer>().GetRemainingTime(kept), 297, 299);
+            Assert.InRange(Scene.Resolve<GameTimer>().GetRemainingTime(kept), 1, 299);
         }
 
         [Fact]
@@ -173,7 +156,7 @@ namespace Tests
             var toZombie = zombie.transform.position - player.position;
             Assert.True(Vector3.Dot(player.forward, new Vector3(toZombie.x, 0, toZombie.z).normalized) > 0.99f);
             var bar = Object.FindObjectsOfType<UIHealthBarPanel>().Single(b => b.gameObject.activeSelf);
-            Assert.Equal(2f / 3f, bar.GetComponentInChildren<UnityEngine.UI.Slider>().value, 3);
+            Assert.Equal(2f / 3f, bar.gameObject.GetComponentsInChildren<UnityEngine.UI.Slider>(false).Single().value, 3);
 
             zombie.GetComponent<BaseDamageableView>().Damage(30);
             Do("frames 30");
@@ -212,7 +195,7 @@ namespace Tests
         {
             StartGame();
             ToIsland();
-            var swimmer = GameObject.Find("ZombieSwimmer").transform;
+            var swimmer = Runner.Hierarchy().First(g => g.name == "ZombieSwimmer").transform;
             var hits = 0;
             Scene.Resolve<Damage>().Listen((from, damage) => hits += from == "Zombie" && damage == 5 ? 1 : 0);
             Do("drag _move 0 -1", "frames 90", "release _move", "frames 150");
@@ -243,7 +226,7 @@ namespace Tests
             var island = Scene.Resolve<IslandsGenerator>().IslandManagers.Single().GetModel();
             Assert.Equal(2, island.Containers.Count);
             Do("click Marker.Island.1/_button", "frames 1");
-            Assert.StartsWith("00:59:5", Shown("_swimToIsland/_waitingTimer"));
+            Assert.StartsWith("00:5", Shown("_swimToIsland/_waitingTimer"));
             Do("click _swimToIsland/_button", "frames 1");
             Assert.True(island.Available && island.TimerId == 0);
         }

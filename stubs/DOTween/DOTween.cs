@@ -26,15 +26,6 @@ namespace DG.Tweening
             }));
         }
 
-        public static Tweener To(Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue, float duration)
-        {
-            return Add(new Tweener(duration, () =>
-            {
-                var from = getter();
-                return t => setter(from + (endValue - from) * t);
-            }));
-        }
-
         /// <summary>Kills every tween whose target is the given object; returns how many.</summary>
         public static int Kill(object target, bool complete = false)
         {

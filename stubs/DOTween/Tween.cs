@@ -6,29 +6,18 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public delegate void TweenCallback<in T>(T value);
-
     public abstract class Tween
     {
-        internal float Delay;
         internal float ElapsedTime;
-        internal int Loops = 1;
-        internal int CompletedLoops;
         internal Ease EaseType = Ease.OutQuad;
-        internal bool Playing = true;
-        internal bool Started;
         internal bool Killed;
-        internal bool InSequence;
         internal TweenCallback OnCompleteCallback;
-        internal TweenCallback OnUpdateCallback;
-        internal TweenCallback OnKillCallback;
-        internal TweenCallback OnStartCallback;
 
         public object target;
 
         public abstract float Duration();
 
-        /// <summary>Applies the value for the given time inside one loop (0..Duration).</summary>
+        /// <summary>Applies the value for the given time (0..Duration).</summary>
         internal abstract void Apply(float time);
 
         /// <summary>Advances by dt seconds; returns true when the tween has finished.</summary>
@@ -36,59 +25,23 @@ namespace DG.Tweening
         {
             if (Killed)
                 return true;
-            if (!Playing)
-                return false;
-
-            if (Delay > 0f)
-            {
-                Delay -= dt;
-                if (Delay > 0f)
-                    return false;
-                dt = -Delay;
-                Delay = 0f;
-            }
-
-            if (!Started)
-            {
-                Started = true;
-                OnStartCallback?.Invoke();
-            }
 
             var duration = Duration();
             ElapsedTime += dt;
-            while (true)
+            if (ElapsedTime < duration)
             {
-                if (ElapsedTime < duration)
-                {
-                    Apply(ElapsedTime);
-                    OnUpdateCallback?.Invoke();
-                    return false;
-                }
-
-                Apply(duration);
-                CompletedLoops++;
-                if (Loops >= 0 && CompletedLoops >= Loops)
-                {
-                    OnUpdateCallback?.Invoke();
-                    return true;
-                }
-
-                ElapsedTime -= duration;
-                if (duration <= 0f)
-                    ElapsedTime = 0f;
-                Restart();
+                Apply(ElapsedTime);
+                return false;
             }
-        }
 
-        internal virtual void Restart()
-        {
+            Apply(duration);
+            return true;
         }
 
         internal void Finish()
         {
             Killed = true;
             OnCompleteCallback?.Invoke();
-            OnKillCallback?.Invoke();
         }
 
         public void Kill(bool complete = false)
@@ -97,22 +50,14 @@ namespace DG.Tweening
                 return;
             if (complete)
             {
-                Delay = 0f;
                 Apply(Duration());
-                CompletedLoops = Loops < 0 ? 1 : Loops;
                 Finish();
             }
             else
             {
                 Killed = true;
-                OnKillCallback?.Invoke();
             }
             DOTween.Remove(this);
-        }
-
-        public void Complete()
-        {
-            Kill(true);
         }
 
         internal float Evaluate(float time)

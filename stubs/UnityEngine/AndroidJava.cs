@@ -6,11 +6,7 @@ namespace UnityEngine
 {
     public class AndroidJavaObject : IDisposable
     {
-        private readonly string _className;
-
-        public AndroidJavaObject(string className, params object[] args) { _className = className; }
-
-        public void Call(string methodName, params object[] args) { }
+        public AndroidJavaObject(string className, params object[] args) { }
 
         public T Call<T>(string methodName, params object[] args)
         {
@@ -24,12 +20,6 @@ namespace UnityEngine
         }
 
         public void CallStatic(string methodName, params object[] args) { }
-
-        public T CallStatic<T>(string methodName, params object[] args) => default(T);
-
-        public T Get<T>(string fieldName) => default(T);
-
-        public void Set<T>(string fieldName, T val) { }
 
         public T GetStatic<T>(string fieldName)
         {

@@ -3,10 +3,6 @@ namespace UnityEngine
 {
     public class AudioSource : Behaviour
     {
-        public AudioClip clip { get; set; }
-        public bool isPlaying { get; private set; }
         public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
-        public void Stop() => isPlaying = false;
     }
 }

@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.Component and UnityEngine.Behaviour: parts attached to a GameObject.
-using System;
-
 namespace UnityEngine
 {
     public class Component : Object
@@ -27,10 +25,6 @@ namespace UnityEngine
         public bool CompareTag(string tag) => _gameObject.CompareTag(tag);
 
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => _gameObject.GetComponent(type);
-        public T GetComponentInChildren<T>() => _gameObject.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => _gameObject.GetComponentInChildren<T>(includeInactive);
-        public Component GetComponentInChildren(Type type) => _gameObject.GetComponentInChildren(type);
         public T GetComponentInParent<T>() => _gameObject.GetComponentInParent<T>();
     }
 

@@ -14,15 +14,7 @@ namespace UnityEngine
         private Transform _transform;
         private string _tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, false) { }
-
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (var type in components)
-                AddComponent(type);
-        }
 
         internal GameObject(string name, bool rectTransform)
         {
@@ -44,7 +36,6 @@ namespace UnityEngine
         }
 
         public Transform transform => _transform;
-        public GameObject gameObject => this;
 
         public bool activeSelf => ActiveSelf;
 
@@ -70,8 +61,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public SceneManagement.Scene scene => SceneManagement.SceneManager.SceneOf(this);
-
         public T AddComponent<T>() where T : Component => (T) AddComponent(typeof(T));
 
         public Component AddComponent(Type componentType) => EngineLoop.AddComponent(this, componentType);
@@ -88,29 +77,9 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() => Components.Where(c => !c.IsDestroyed && c is T).Cast<T>().ToArray();
 
-        public Component[] GetComponents(Type type) => Components.Where(c => !c.IsDestroyed && type.IsInstanceOfType(c)).ToArray();
-
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-
-        public T GetComponentInChildren<T>(bool includeInactive) => (T) (object) GetComponentInChildren(typeof(T), includeInactive);
-
-        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
-
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            return EngineLoop.Descendants(this, includeInactive).Select(go => go.GetComponent(type)).FirstOrDefault(c => c != null);
-        }
-
-        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             return EngineLoop.Descendants(this, includeInactive).SelectMany(go => go.GetComponents<T>()).ToArray();
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            return EngineLoop.Descendants(this, includeInactive).SelectMany(go => go.GetComponents(type)).ToArray();
         }
 
         public T GetComponentInParent<T>() => (T) (object) GetComponentInParent(typeof(T));
@@ -124,8 +93,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static GameObject Find(string name) => EngineLoop.FindGameObject(name);
 
         public static GameObject FindWithTag(string tag) => EngineLoop.LiveGameObjects().FirstOrDefault(go => go.activeInHierarchy && go.CompareTag(tag));
     }

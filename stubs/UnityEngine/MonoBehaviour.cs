@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.MonoBehaviour: scripts with coroutines and Invoke, run by the engine loop.
+// Stand-in for UnityEngine.MonoBehaviour: scripts with coroutines, run by the engine loop.
 using System.Collections;
 
 namespace UnityEngine
@@ -9,9 +9,5 @@ namespace UnityEngine
         internal bool Started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => EngineLoop.StartCoroutine(this, routine);
-
-        public void StopAllCoroutines() => EngineLoop.StopAllCoroutines(this);
-
-        public void Invoke(string methodName, float time) => EngineLoop.AddInvoke(this, methodName, time);
     }
 }

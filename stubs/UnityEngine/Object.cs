@@ -48,29 +48,19 @@ namespace UnityEngine
         public override string ToString() => IsDestroyed ? "null" : name + " (" + GetType().FullName + ")";
 
         // Cloning.
-        public static Object Instantiate(Object original) => EngineLoop.Clone(original, null, false, null, null);
-        public static Object Instantiate(Object original, Transform parent) => EngineLoop.Clone(original, parent, false, null, null);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => EngineLoop.Clone(original, parent, instantiateInWorldSpace, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => EngineLoop.Clone(original, null, true, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => EngineLoop.Clone(original, parent, true, position, rotation);
-        public static T Instantiate<T>(T original) where T : Object => (T) EngineLoop.Clone(original, null, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T) EngineLoop.Clone(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T) EngineLoop.Clone(original, parent, worldPositionStays, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T) EngineLoop.Clone(original, null, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T) EngineLoop.Clone(original, parent, true, position, rotation);
+        public static Object Instantiate(Object original) => EngineLoop.Clone(original, null, false);
+        public static Object Instantiate(Object original, Transform parent) => EngineLoop.Clone(original, parent, false);
+        public static T Instantiate<T>(T original) where T : Object => (T) EngineLoop.Clone(original, null, false);
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T) EngineLoop.Clone(original, parent, worldPositionStays);
 
         // Destruction.
-        public static void Destroy(Object obj) => EngineLoop.ScheduleDestroy(obj, 0f);
-        public static void Destroy(Object obj, float t) => EngineLoop.ScheduleDestroy(obj, t);
+        public static void Destroy(Object obj) => EngineLoop.ScheduleDestroy(obj);
         public static void DestroyImmediate(Object obj) => EngineLoop.DestroyNow(obj);
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => EngineLoop.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target) => EngineLoop.MarkDontDestroyOnLoad(target);
 
         // Finding.
         public static T FindObjectOfType<T>() where T : Object => (T) FindObjectOfType(typeof(T));
-        public static Object FindObjectOfType(Type type) => EngineLoop.FindObjects(type, false).FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : Object => EngineLoop.FindObjects(typeof(T), false).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type type) => EngineLoop.FindObjects(type, false).ToArray();
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => EngineLoop.FindObjects(typeof(T), includeInactive).Cast<T>().ToArray();
+        public static Object FindObjectOfType(Type type) => EngineLoop.FindObjects(type).FirstOrDefault();
+        public static T[] FindObjectsOfType<T>() where T : Object => EngineLoop.FindObjects(typeof(T)).Cast<T>().ToArray();
     }
 }

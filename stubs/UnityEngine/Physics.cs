@@ -37,8 +37,6 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 ClosestPoint(Vector3 position) => bounds.ClosestPoint(position);
-
         internal virtual float DistanceTo(Vector3 point) => (float) Math.Sqrt(bounds.SqrDistance(point));
 
         internal virtual bool Ray(Ray ray, out float distance) => bounds.IntersectRay(ray, out distance);
@@ -146,7 +144,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; set; }
         public Transform transform => collider != null ? collider.transform : null;
@@ -163,8 +160,6 @@ namespace UnityEngine
             _extents = size * 0.5f;
         }
 
-        public Vector3 center { get { return _center; } set { _center = value; } }
-        public Vector3 size { get { return _extents * 2f; } set { _extents = value * 0.5f; } }
         public Vector3 min => _center - _extents;
         public Vector3 max => _center + _extents;
 
@@ -251,7 +246,6 @@ namespace UnityEngine
                 .Where(c => !c.isTrigger || triggers == QueryTriggerInteraction.Collide || (triggers == QueryTriggerInteraction.UseGlobal && queriesHitTriggers));
         }
 
-        public static Collider[] OverlapSphere(Vector3 position, float radius) => OverlapSphere(position, radius, AllLayers, QueryTriggerInteraction.UseGlobal);
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) => OverlapSphere(position, radius, layerMask, QueryTriggerInteraction.UseGlobal);
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
@@ -259,20 +253,9 @@ namespace UnityEngine
             return Live(layerMask, queryTriggerInteraction).Where(c => c.DistanceTo(position) <= radius).ToArray();
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction) => Raycast(new Ray(origin, direction), out _, float.PositiveInfinity, DefaultRaycastLayers);
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Raycast(new Ray(origin, direction), out _, maxDistance, DefaultRaycastLayers);
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => Raycast(new Ray(origin, direction), out _, maxDistance, layerMask);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) => Raycast(new Ray(origin, direction), out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) => Raycast(new Ray(origin, direction), out hitInfo, maxDistance, DefaultRaycastLayers);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) => Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-        public static bool Raycast(Ray ray) => Raycast(ray, out _, float.PositiveInfinity, DefaultRaycastLayers);
-        public static bool Raycast(Ray ray, float maxDistance) => Raycast(ray, out _, maxDistance, DefaultRaycastLayers);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         {
-            var hits = Hits(ray, maxDistance, layerMask, queryTriggerInteraction, null);
+            var hits = Hits(new Ray(origin, direction), maxDistance, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal, null);
             hitInfo = hits.FirstOrDefault();
             return hits.Length > 0;
         }
@@ -297,7 +280,7 @@ namespace UnityEngine
                 if (c.Ray(ray, out var distance) && distance <= maxDistance)
                 {
                     var point = ray.GetPoint(distance);
-                    list.Add(new RaycastHit { point = point, distance = distance, collider = c, normal = -ray.direction });
+                    list.Add(new RaycastHit { point = point, distance = distance, collider = c });
                 }
             }
             return list.OrderBy(h => h.distance).ToArray();

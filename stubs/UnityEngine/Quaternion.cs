@@ -39,8 +39,6 @@ namespace UnityEngine
             return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
         }
 
-        public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
-
         private static Vector3 ToEuler(Quaternion q)
         {
             // Inverse of Euler(): R = Ry * Rx * Rz.

@@ -29,16 +29,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public Transform root
-        {
-            get
-            {
-                var t = this;
-                while (t._parent != null) t = t._parent;
-                return t;
-            }
-        }
-
         public int childCount => Children.Count;
 
         public Transform GetChild(int index) => Children[index];
@@ -111,8 +101,6 @@ namespace UnityEngine
 
         public Vector3 right => rotation * Vector3.right;
 
-        public Vector3 up => rotation * Vector3.up;
-
         public Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);
 
         public Vector3 InverseTransformPoint(Vector3 point)
@@ -122,34 +110,12 @@ namespace UnityEngine
             return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
         }
 
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
             var dir = worldPosition - position;
             if (dir.sqrMagnitude > 1E-10f) rotation = Quaternion.LookRotation(dir, worldUp);
-        }
-
-        public Transform Find(string n)
-        {
-            var current = this;
-            foreach (var part in n.Split('/'))
-            {
-                Transform next = null;
-                foreach (var child in current.Children)
-                {
-                    if (child.gameObject.name == part)
-                    {
-                        next = child;
-                        break;
-                    }
-                }
-                if (next == null) return null;
-                current = next;
-            }
-            return current;
         }
 
         public void SetSiblingIndex(int index)

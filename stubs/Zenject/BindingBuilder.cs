@@ -27,13 +27,6 @@ namespace Zenject
             return new BindingBuilder<TConcrete>(Binding);
         }
 
-        public BindingBuilder<TContract> To(Type concrete)
-        {
-            Binding.Concrete = concrete;
-            Binding.Source = BindingSource.New;
-            return this;
-        }
-
         public BindingBuilder<TContract> FromInstance(TContract instance)
         {
             Binding.Source = BindingSource.Instance;

@@ -37,7 +37,6 @@ namespace Zenject
             _ran = true;
 
             Container = CreateContainer();
-            Container.Context = this;
 
             foreach (var installer in ScriptableObjectInstallers)
             {

@@ -35,19 +35,11 @@ namespace Zenject
 
         public DiContainer ParentContainer { get; }
 
-        /// <summary>The context that built this container.</summary>
-        internal Context Context { get; set; }
-
         // ---------------------------------------------------------------- binding
 
         public BindingBuilder<TContract> Bind<TContract>()
         {
             return new BindingBuilder<TContract>(AddBinding(typeof(TContract), new[] { typeof(TContract) }));
-        }
-
-        public BindingBuilder<object> Bind(params Type[] contracts)
-        {
-            return new BindingBuilder<object>(AddBinding(contracts[0], contracts));
         }
 
         public BindingBuilder<T> BindInterfacesAndSelfTo<T>()
@@ -105,11 +97,6 @@ namespace Zenject
         public TContract TryResolve<TContract>() where TContract : class
         {
             return (TContract)Resolve(new InjectContext(this, typeof(TContract)) { Optional = true });
-        }
-
-        public List<TContract> ResolveAll<TContract>()
-        {
-            return ResolveAll(typeof(TContract), new InjectContext(this, typeof(TContract))).Cast<TContract>().ToList();
         }
 
         public object Resolve(InjectContext context)
@@ -253,32 +240,12 @@ namespace Zenject
             return InstantiateType(type, null, null);
         }
 
-        public object Instantiate(Type type, IEnumerable<object> extraArgs)
-        {
-            return InstantiateType(type, extraArgs, null);
-        }
-
-        public GameObject InstantiatePrefab(UnityEngine.Object prefab)
-        {
-            return InstantiatePrefab(prefab, null);
-        }
-
         public GameObject InstantiatePrefab(UnityEngine.Object prefab, Transform parent)
         {
             var clone = parent != null ? UnityEngine.Object.Instantiate(prefab, parent) : UnityEngine.Object.Instantiate(prefab);
             var gameObject = clone as GameObject ?? ((Component)clone).gameObject;
             InjectGameObject(gameObject);
             return gameObject;
-        }
-
-        public T InstantiatePrefabForComponent<T>(UnityEngine.Object prefab)
-        {
-            return (T)InstantiatePrefabForComponent(typeof(T), prefab, null);
-        }
-
-        public T InstantiatePrefabForComponent<T>(UnityEngine.Object prefab, Transform parent)
-        {
-            return (T)InstantiatePrefabForComponent(typeof(T), prefab, parent);
         }
 
         public object InstantiatePrefabForComponent(Type type, UnityEngine.Object prefab, Transform parent)

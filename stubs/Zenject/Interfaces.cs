@@ -25,22 +25,8 @@ namespace Zenject
         void LateDispose();
     }
 
-    public interface IFactory
-    {
-    }
-
-    public interface IFactory<TValue> : IFactory
+    public interface IFactory<TValue>
     {
         TValue Create();
-    }
-
-    public interface IFactory<TParam1, TValue> : IFactory
-    {
-        TValue Create(TParam1 param);
-    }
-
-    public interface IInstaller
-    {
-        void InstallBindings();
     }
 }

@@ -76,8 +76,6 @@ namespace Zenject
     {
         public void Listen(Action<TParam1, TParam2, TParam3> listener) => Add(listener);
 
-        public void Unlisten(Action<TParam1, TParam2, TParam3> listener) => Remove(listener);
-
         public void Fire(TParam1 p1, TParam2 p2, TParam3 p3)
         {
             foreach (var listener in Snapshot())

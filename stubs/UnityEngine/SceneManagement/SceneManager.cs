@@ -15,8 +15,6 @@ namespace UnityEngine.SceneManagement
 
         /// <summary>Called by the host when it has set a scene up.</summary>
         public static void SetActiveSceneName(string name) => _active = name;
-
-        internal static Scene SceneOf(GameObject go) => go.transform.root.gameObject.KeepOnLoad ? new Scene("DontDestroyOnLoad") : GetActiveScene();
     }
 
     public struct Scene
@@ -32,10 +30,5 @@ namespace UnityEngine.SceneManagement
             var keep = _name == "DontDestroyOnLoad";
             return EngineLoop.Roots().Where(go => keep == go.KeepOnLoad).ToArray();
         }
-
-        public static bool operator ==(Scene a, Scene b) => a._name == b._name;
-        public static bool operator !=(Scene a, Scene b) => a._name != b._name;
-        public override bool Equals(object other) => other is Scene s && s._name == _name;
-        public override int GetHashCode() => (_name ?? string.Empty).GetHashCode();
     }
 }

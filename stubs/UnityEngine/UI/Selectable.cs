@@ -19,9 +19,6 @@ namespace UnityEngine.UI
             set { _interactable = value; }
         }
 
-        public Graphic targetGraphic { get; set; }
-        public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
-
         /// <summary>Interactable itself and not blocked by a CanvasGroup above it.</summary>
         public virtual bool IsInteractable()
         {
