@@ -172,7 +172,7 @@ namespace Tests
         {
             StartGame();
             Do("click Marker.Island.1/_button", "click _swimToIsland/_button", "click _swimIsland/_video", "frames 2");
-            var marker = "click Marker." + GameObject.Find("DropContainer.LockedBox").GetInstanceID() + "/_button";
+            var marker = "click Marker." + Runner.Hierarchy().First(g => g.name == "DropContainer.LockedBox").GetInstanceID() + "/_button";
             Do(marker, "frames 1");
             Assert.Contains("_dropContainerClosed/_inventory/_prefab(Clone)/_name: Stone", Runner.Screen());
             Environment.SetEnvironmentVariable("PROGRAM_OFFLINE", "1");
