@@ -10,7 +10,6 @@ using Installers;
 using Newtonsoft.Json.Linq;
 using Plugins.Extensions.CrossPromoModule;
 using Statistics;
-using Survival.Ai.Enemy;
 using Survival.Controllers;
 using Survival.Signals;
 using Survival.Views;
@@ -49,6 +48,24 @@ namespace Tests
             Runner.Screen().Split('\n').FirstOrDefault(l => l.Contains(path + ": "))?.Split(": ")[1];
 
         private static void ToIsland() => Do("click Marker.Island.1/_button", "click _swimToIsland/_button", "click _swimIsland/_video", "frames 2");
+
+        // A returning player (tutorial done) has the spear in the backpack: onto the belt, then to the island.
+        private static void ToIslandWithSpear()
+        {
+            StartGame(true);
+            Do("click _backpack", "click Backpack.4", "click Belt.2", "click _close");
+            ToIsland();
+        }
+
+        // A spear blow: the action button held for the given frames (30 charge it fully), then let go.
+        private static void Strike(int frames) => Do("drag _action 0 0", "frames " + frames, "release _action", "frames 1");
+
+        private static void StrikeAt(GameObject enemy)
+        {
+            Object.FindObjectOfType<Movement>().LookAt(enemy.transform.position);
+            Do("frames 1");
+            Strike(30);
+        }
 
         private static GameObject Zombie => GameObject.Find("ZombieSoldier");
 
@@ -164,18 +181,25 @@ namespace Tests
         [Fact]
         public void HealthBarFollowsHitEnemyAndHintLooksAtIt()
         {
-            StartGame();
-            ToIsland();
+            ToIslandWithSpear();
             var zombie = Zombie;
-            zombie.GetComponent<BaseDamageableView>().Damage(10);
+            Do("frames 90");
+            Strike(30);
+            Assert.Empty(Object.FindObjectsOfType<UIHealthBarPanel>());
+
             Do("click _enemyNotification/_button", "frames 1");
             var player = Object.FindObjectOfType<Movement>().transform;
             var toZombie = zombie.transform.position - player.position;
             Assert.True(Vector3.Dot(player.forward, new Vector3(toZombie.x, 0, toZombie.z).normalized) > 0.99f);
+            Do("frames 15");
+            Strike(15);
             var bar = Object.FindObjectsOfType<UIHealthBarPanel>().Single(b => b.gameObject.activeSelf);
-            Assert.Equal(2f / 3f, bar.GetComponentInChildren<UnityEngine.UI.Slider>().value, 3);
+            var slider = bar.GetComponentInChildren<UnityEngine.UI.Slider>();
+            Assert.Equal(2f / 3f, slider.value, 3);
+            Strike(30);
+            Assert.Equal(1f / 6f, slider.value, 3);
 
-            zombie.GetComponent<BaseDamageableView>().Damage(30);
+            Strike(30);
             Do("frames 30");
             Assert.False(bar.gameObject.activeSelf);
             Assert.Equal(1, Scene.Resolve<StatisticsManager>().GetEntry("player.kill.ZombieSoldier").Total);
@@ -184,18 +208,18 @@ namespace Tests
         [Fact]
         public void ZombieChasesAttacksDiesAndLeavesLoot()
         {
-            StartGame();
-            ToIsland();
+            ToIslandWithSpear();
             var zombie = Zombie;
             var start = zombie.transform.position;
             var hits = 0;
             Scene.Resolve<Damage>().Listen((from, damage) => hits += from == "Zombie" && damage == 10 ? 1 : 0);
             Do("frames 120");
             Assert.True(Vector3.Distance(zombie.transform.position, start) > 1f);
-            Do("frames 300");
+            Do("frames 180");
             Assert.InRange(hits, 1, 10);
 
-            zombie.GetComponent<BaseDamageableView>().Damage(30);
+            StrikeAt(zombie);
+            StrikeAt(zombie);
             OpenLoot();
         }
 
@@ -210,8 +234,7 @@ namespace Tests
         [Fact]
         public void SwimmerSwimsToPlayerAttacksDiesAndLeavesLoot()
         {
-            StartGame();
-            ToIsland();
+            ToIslandWithSpear();
             var swimmer = GameObject.Find("ZombieSwimmer").transform;
             var hits = 0;
             Scene.Resolve<Damage>().Listen((from, damage) => hits += from == "Zombie" && damage == 5 ? 1 : 0);
@@ -219,7 +242,8 @@ namespace Tests
             var player = Object.FindObjectOfType<Movement>().transform.position;
             Assert.True(Vector3.Distance(swimmer.position, new Vector3(player.x, 0, player.z)) < 1.6f);
             Assert.InRange(hits, 1, 3);
-            swimmer.GetComponent<BaseDamageableView>().Damage(20);
+            StrikeAt(swimmer.gameObject);
+            StrikeAt(swimmer.gameObject);
             OpenLoot();
         }
 

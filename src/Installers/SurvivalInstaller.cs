@@ -269,6 +269,7 @@ namespace Installers
             Container.BindInterfacesAndSelfTo<Survival.Activities.UseActivity>().AsSingle();
             Container.BindInterfacesAndSelfTo<Survival.Activities.PickupActivity>().AsSingle();
             Container.BindInterfacesAndSelfTo<Survival.Activities.BuildActivity>().AsSingle();
+            Container.BindInterfacesAndSelfTo<Survival.Activities.SpearActivity>().AsSingle();
             Container.BindInterfacesAndSelfTo<HealthManager>().AsSingle().NonLazy();
             Container.BindInterfacesAndSelfTo<HealthManager.Transitions>().AsSingle();
             Container.BindInterfacesAndSelfTo<ExpirienceManager>().AsSingle().NonLazy();

@@ -45,7 +45,7 @@ namespace Survival.Ai.Enemy
         public abstract void CreateEnemyMarker(bool pulse);
 
         /// <summary>
-        /// A hit of the given damage; the dead take no more.
+        /// A hit of the given damage (the spear's blow, SpearActivity); the dead take no more.
         /// </summary>
         public void Damage(int damage)
         {
