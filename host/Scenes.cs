@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -35,11 +36,14 @@ namespace Host
                     Root("UIHudInterface", "Acme.Gui.UIHudInterface");
                     ExitTrigger(Root("ExitFromScene", "ExitFromScene"), 340f);
                     var promo = Root("CrossPromoManager", "Plugins.Extensions.CrossPromoModule.CrossPromoManager");
-                    // The promo banner's button, wired in the scene to the first app's link.
+                    // The promo banner's button, wired in the scene to the first app's link, shown once the
+                    // manager IsLoaded.
                     var banner = new GameObject("_crossPromo");
                     banner.transform.SetParent(promo.transform);
-                    banner.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
-                        promo.GetComponent<Plugins.Extensions.CrossPromoModule.CrossPromoManager>().UserClickOnCrossPromo(0));
+                    var manager = promo.GetComponent<Plugins.Extensions.CrossPromoModule.CrossPromoManager>();
+                    banner.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => manager.UserClickOnCrossPromo(0));
+                    banner.SetActive(false);
+                    manager.StartCoroutine(ShowWhenLoaded(manager, banner));
                     // The menu toggle (SwitchPanels on a Toggle) with its Menu and Panel, wired in the scene.
                     var toggle = new GameObject("SwitchPanels");
                     toggle.AddComponent<UnityEngine.UI.Toggle>();
@@ -78,6 +82,13 @@ namespace Host
             var go = new GameObject(name);
             go.AddComponent(Find(componentType));
             return go;
+        }
+
+        private static IEnumerator ShowWhenLoaded(Plugins.Extensions.CrossPromoModule.CrossPromoManager promo, GameObject banner)
+        {
+            while (!promo.IsLoaded)
+                yield return null;
+            banner.SetActive(true);
         }
 
         private static GameObject Child(GameObject parent, string name)

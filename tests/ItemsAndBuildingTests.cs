@@ -129,6 +129,11 @@ namespace Tests
 
             Assert.Equal("EmptyBottle 1", Cell("Backpack.3"));
             Assert.Equal(0, Count(Backpack, "WaterBottle"));
+
+            // The used-up bottle is no longer picked: the next click picks Wood, nothing swaps.
+            Do("click Backpack.0", "frames 1");
+            Assert.Equal("EmptyBottle 1", Cell("Backpack.3"));
+            Assert.Equal("Wood 5", Cell("Backpack.0"));
         }
 
         [Fact]
@@ -284,6 +289,14 @@ namespace Tests
             Assert.Contains("_builderPreview/_state: ThatchFoundation: wrong", Runner.Screen());
             Assert.False(preview.Accept());
             Assert.Equal(10, builder.Sections.Count);
+
+            // Built from the action button, a station: aimed at, its use takes over and the preview goes.
+            Scene.ResolveId<IStorage>("belt").Cells[4].Put(Scene.Resolve<Things.Models.Items>().Get("RainCatcher"), 1);
+            Do("drag _look 0 -1", "frames 8", "release _look", "frames 2");
+            Assert.Contains("_builderPreview/_state: RainCatcher: right", Runner.Screen());
+            Do("click _action", "frames 1");
+            Assert.Equal(11, builder.Sections.Count);
+            Assert.DoesNotContain("_builderPreview/_state", Runner.Screen());
         }
 
         [Fact]

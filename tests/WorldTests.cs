@@ -240,6 +240,7 @@ namespace Tests
             Assert.Equal("2", Shown("_backToRaft/_containers"));
             Do("release _move", "click _backToRaft/_backToRaft", "frames 60");
             Assert.True(player.position.magnitude < 10f);
+            Assert.DoesNotContain("icon_zombie", Runner.Screen());
             var island = Scene.Resolve<IslandsGenerator>().IslandManagers.Single().GetModel();
             Assert.Equal(2, island.Containers.Count);
             Do("click Marker.Island.1/_button", "frames 1");
@@ -251,7 +252,9 @@ namespace Tests
         [Fact]
         public void CrossPromoLoadsAndOpensLink()
         {
-            StartGame();
+            Runner.Reset();
+            Runner.Load("Game");
+            Assert.Contains("no active button _crossPromo", Do("click _crossPromo", "frames 4"));
             var promo = CrossPromoManager.Instance;
             Assert.True(promo.IsLoaded);
             Assert.Equal(2, promo.GetCount());

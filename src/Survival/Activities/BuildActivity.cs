@@ -2,6 +2,7 @@ using System.Linq;
 using Construct.Model;
 using Containers;
 using Containers.Models;
+using Spreadsheets.Stepables;
 using Survival.Signals;
 using Survival.Views;
 using Survival.Windows;
@@ -12,9 +13,10 @@ namespace Survival.Activities
 {
     /// <summary>
     /// With a construction on the belt, previews it at the aimed spot (a surface within reach, else
-    /// the water) and builds it there, using one up.
+    /// the water) and builds it there, using one up. The preview goes once another activity is the
+    /// current one.
     /// </summary>
-    public class BuildActivity : IActivity
+    public class BuildActivity : IActivity, ILateStepable
     {
         private const float Reach = 4f;
 
@@ -25,6 +27,7 @@ namespace Survival.Activities
         private Cell _cell;
         private string _icon;
         private bool _right;
+        private bool _asked;
 
         public BuildActivity(Movement player, BuilderPreviewManager preview, Constructions constructions,
             [Inject(Id = "belt")] IStorage belt)
@@ -39,8 +42,11 @@ namespace Survival.Activities
 
         public string Icon => _icon;
 
+        public bool IsPaused => false;
+
         public bool IsActual(ScreenState opened)
         {
+            _asked = true;
             _cell = _belt.Cells.FirstOrDefault(c => !c.IsEmpty() && _constructions.Find(c.Thing.Uid.Uid) != null);
             var eye = _player.Camera.transform;
             var hits = UseActivity.Aim(_player, Reach).Where(h => !h.collider.isTrigger).ToArray();
@@ -64,6 +70,16 @@ namespace Survival.Activities
         {
             if (_preview.Accept())
                 _cell.Remove(1);
+        }
+
+        /// <summary>
+        /// Not asked this frame: a higher activity is the current one.
+        /// </summary>
+        public void LateStep()
+        {
+            if (!_asked)
+                _preview.Hide();
+            _asked = false;
         }
     }
 }

@@ -108,7 +108,9 @@ namespace Survival.Controllers
                 return;
             }
 
-            if (Selected != null && Selected.IsEmpty())
+            // A picked cell that was emptied meanwhile (its thing used up) lost its mark, even
+            // if a replacement has landed in it since.
+            if (Selected != null && !Selected.Selected)
             {
                 Deselect();
             }

@@ -70,6 +70,14 @@ namespace Survival.Ai.Enemy
         }
 
         /// <summary>
+        /// An enemy destroyed alive (with its island) takes its marker away.
+        /// </summary>
+        private void OnDestroy()
+        {
+            DestroyEnemyMarker();
+        }
+
+        /// <summary>
         /// onEnd runs once the die animation has played for the given seconds.
         /// </summary>
         public void StartDieAnimation(string animation, float duration, Action onEnd)
