@@ -107,10 +107,11 @@ namespace Tests
             Do("frames 2");
             Assert.Equal(1f, Player.Velocity.z, 2);
 
-            var ladder = Scene.Resolve<Construct.Model.Constructions>().Find("Ladder");
-            Assert.True(Scene.Resolve<Construct.Model.Builder>().Create(ladder, Construct.Air.Air.Wall, new Vector3(0, 0, 1), Quaternion.identity));
-            Player.SetPosition(new Vector3(0, 1, 0.4f));
-            Do("frames 3");
+            // A ladder crafted from the start wood, built at the raft's edge and walked into.
+            Player.SetPosition(new Vector3(0, 1, 0.5f));
+            Do("release _move", "click _crafting", "click Ladder", "click _craft", "click _close");
+            Player.LookAt(new Vector3(0, 0, -0.3f));
+            Do("frames 2", "click _action", "drag _move 0 1", "frames 10");
             Assert.True(Player.UseLadder);
             Assert.Equal(2f, Player.Velocity.y, 2);
             Assert.Equal(0f, Player.Velocity.z, 2);

@@ -20,9 +20,10 @@ namespace Tests
     /// </summary>
     public class ItemsAndBuildingTests : SceneTest
     {
-        private static void StartGame()
+        private static void StartGame(string savedBackpack = null)
         {
             Runner.Reset();
+            if (savedBackpack != null) PlayerPrefs.SetString("Containers.Backpack", savedBackpack);
             Runner.Load("Game");
             Runner.Frames(5);
         }
@@ -44,6 +45,18 @@ namespace Tests
         }
 
         private static IStorage Backpack => Scene.ResolveId<IStorage>("backpack");
+
+        /// <summary>
+        /// Crafts a construction in the crafting window, then builds it on the raft spot with the action button.
+        /// </summary>
+        private static void CraftAndBuild(string uid, Vector3 spot)
+        {
+            Do("click _crafting", "click " + uid, "click _craft", "click _close");
+            var player = Scene.Resolve<Survival.Views.Movement>();
+            player.SetPosition(spot + new Vector3(0, 1, -1));
+            player.LookAt(spot);
+            Do("frames 2", "click _action", "frames 1");
+        }
 
         [Fact]
         public void NewGameGivesStartItemsAndRaft()
@@ -146,6 +159,28 @@ namespace Tests
         }
 
         [Fact]
+        public void RecipeAboveThePlayersLevelShowsTheLevelUntilReached()
+        {
+            StartGame();
+            var recipe = new Construct.Model.Description.Recipe
+            {
+                Uid = "LevelGated",
+                Level = 1,
+                Result = new Things.Models.Ingredient { Thing = new Things.Models.ThingType("Chest"), Amount = 1, Item = Scene.Resolve<Things.Models.Items>().Get("Chest") }
+            };
+            var select = Scene.Resolve<Survival.Signals.RecipeSelect>();
+            Do("click _crafting");
+            select.Fire(recipe);
+            Assert.Contains("_craftInfo/_level: 2", Runner.Screen());
+            Assert.Contains("no active button _craft", Do("click _craft"));
+
+            Scene.Resolve<Survival.Signals.AddExpirience>().Fire(130);
+            select.Fire(recipe);
+            Do("click _craft");
+            Assert.Equal(1, Count(Scene.ResolveId<IStorage>("belt"), "Chest"));
+        }
+
+        [Fact]
         public void LootIsTakenIntoTheBackpack()
         {
             StartGame();
@@ -203,14 +238,14 @@ namespace Tests
         [Fact]
         public void StationsFillAndEmpty()
         {
-            StartGame();
+            // 11 saved wood beside the start's 5: enough for the three stations, 5 left in Backpack.0 once the chest is made.
+            StartGame("{\"Size\":15,\"Cells\":[{\"Uid\":\"Wood\",\"Quantity\":11}]}");
             var builder = Scene.Resolve<Builder>();
-            var constructions = Scene.Resolve<Constructions>();
             var stations = Scene.Resolve<StationManager>();
             var backpackWindow = Scene.Resolve<WindowsController>().Window<BackpackManager, string>();
 
             // Chest: wood goes in and comes back out.
-            builder.Create(constructions.Find("Chest"), Construct.Air.Air.Center, new Vector3(1, 0, 1), Quaternion.identity);
+            CraftAndBuild("Chest", new Vector3(1, 0, 1));
             var chest = stations.Select(builder.Sections.Last());
             backpackWindow.Fire("Chest");
             Do("frames 1", "click Backpack.0", "click Input.2", "frames 1");
@@ -222,7 +257,7 @@ namespace Tests
             Do("click _close", "frames 1");
 
             // Collector: makes a water bottle every 3 seconds, collected into the backpack.
-            builder.Create(constructions.Find("RainCatcher"), Construct.Air.Air.Center, new Vector3(0, 0, 1), Quaternion.identity);
+            CraftAndBuild("RainCatcher", new Vector3(0, 0, 1));
             stations.Select(builder.Sections.Last());
             backpackWindow.Fire("Collector");
             var end = DateTime.UtcNow.AddSeconds(3.5);
@@ -244,7 +279,7 @@ namespace Tests
                 addItem.Fire(toy, 1);
             }
 
-            builder.Create(constructions.Find("ChristmasTree"), Construct.Air.Air.Center, new Vector3(2, 0, 2), Quaternion.identity);
+            CraftAndBuild("ChristmasTree", new Vector3(2, 0, 2));
             var tree = stations.Select(builder.Sections.Last());
             backpackWindow.Fire("Christmas");
             Do("frames 1");
@@ -259,6 +294,23 @@ namespace Tests
             Do("click _collect", "frames 1");
             Assert.True(tree.StorageInput.Cells.All(c => c.IsEmpty()));
             Assert.False(tree.StorageOutput.Cells[0].IsEmpty());
+        }
+
+        [Fact]
+        public void RainCatcherCollectsTheCellsAVideoUnlocked()
+        {
+            StartGame();
+            CraftAndBuild("RainCatcher", new Vector3(0, 0, 1));
+            Do("click _action", "frames 1");
+            Assert.Contains("_header: Rain catcher", Runner.Screen());
+            var catcher = Scene.Resolve<StationManager>().Current;
+            var bottle = Scene.Resolve<Things.Models.Items>().Get("WaterBottle");
+            catcher.StorageOutput.Cells[2].Put(bottle, 5);
+            catcher.StorageOutput.Cells[3].Put(bottle, 5);
+
+            Do("click _openCell0", "click _collect", "frames 1");
+            Assert.True(catcher.StorageOutput.Cells[2].IsEmpty());
+            Assert.Equal(5, catcher.StorageOutput.Cells[3].Quantity);
         }
 
         [Fact]
