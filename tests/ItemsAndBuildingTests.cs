@@ -235,8 +235,9 @@ namespace Tests
         [Fact]
         public void StationsFillAndEmpty()
         {
-            // 11 saved wood beside the start's 5: enough for the three stations, 5 left in Backpack.0 once the chest is made.
-            StartGame("{\"Size\":15,\"Cells\":[{\"Uid\":\"Wood\",\"Quantity\":11}]}");
+            // 11 saved wood beside the start's 5: enough for the stations, 5 left in Backpack.0 once the chest
+            // is made; rope and plastic for the lobster trap and the tree's toys.
+            StartGame("{\"Size\":15,\"Cells\":[{\"Uid\":\"Wood\",\"Quantity\":11},{\"Uid\":\"Rope\",\"Quantity\":2},{\"Uid\":\"Plastic\",\"Quantity\":6}]}");
             var builder = Scene.Resolve<Builder>();
             var stations = Scene.Resolve<StationManager>();
             var backpackWindow = Scene.Resolve<WindowsController>().Window<BackpackManager, string>();
@@ -248,9 +249,9 @@ namespace Tests
             Do("frames 1", "click Backpack.0", "click Input.2", "frames 1");
             Assert.Equal("Wood 5", Cell("Input.2"));
             Assert.True(builder.IsItemInChest("Wood"));
-            Do("click Input.2", "click Backpack.5", "frames 1");
+            Do("click Input.2", "click Backpack.12", "frames 1");
             Assert.True(chest.StorageInput.Cells.All(c => c.IsEmpty()));
-            Assert.Equal("Wood 5", Cell("Backpack.5"));
+            Assert.Equal("Wood 5", Cell("Backpack.12"));
             Do("click _close", "frames 1");
 
             // Collector: makes a water bottle every 3 seconds; its clock set far back, it has filled
@@ -264,22 +265,32 @@ namespace Tests
             Assert.Equal(11, Count(Backpack, "WaterBottle"));
             Do("click _close", "frames 1");
 
-            // Christmas tree: the four toys hang on the tree and give gifts.
-            var addItem = Scene.Resolve<Survival.Signals.AddItem>();
+            // Fabric: the lobster trap in the water; its clock set far back, its catch is collected.
+            CraftAndBuild("LobsterTrap", new Vector3(-1, 0, 2));
+            stations.Select(builder.Sections.Last()).Manufacture.Time = 1;
+            backpackWindow.Fire("Fabric");
+            Do("frames 40");
+            Assert.Contains("_header: Lobster trap", Runner.Screen());
+            Do("click _collect", "frames 1");
+            Assert.True(Count(Backpack, "Lobster") > 0);
+            Do("click _close", "frames 1");
+
+            // Christmas tree: the four crafted toys hang on the tree and give gifts.
+            CraftAndBuild("ChristmasTree", new Vector3(2, 0, 2));
+            var tree = stations.Select(builder.Sections.Last());
             var toys = new[] { "ChristmasToyStar", "ChristmasToyRed", "ChristmasToyYellow", "ChristmasToyBlue" };
             foreach (var toy in toys)
             {
-                addItem.Fire(toy, 1);
+                Do("click _crafting", "click " + toy, "click _craft", "click _close");
             }
 
-            CraftAndBuild("ChristmasTree", new Vector3(2, 0, 2));
-            var tree = stations.Select(builder.Sections.Last());
             backpackWindow.Fire("Christmas");
             Do("frames 1");
+            var belt = Scene.ResolveId<IStorage>("belt");
             for (var i = 0; i < toys.Length; i++)
             {
-                var index = Array.FindIndex(Backpack.Cells, c => !c.IsEmpty() && c.Thing.Uid.Uid == toys[i]);
-                Do("click Backpack." + index, "click Input." + i);
+                var index = Array.FindIndex(belt.Cells, c => !c.IsEmpty() && c.Thing.Uid.Uid == toys[i]);
+                Do("click Belt." + index, "click Input." + i);
             }
 
             Do("frames 1");
