@@ -146,6 +146,12 @@ namespace Tests
             Do("click Backpack.0", "frames 1");
             Assert.Equal("EmptyBottle 1", Cell("Backpack.3"));
             Assert.Equal("Wood 5", Cell("Backpack.0"));
+
+            // Coconuts eaten up, then a pickup lands in their cell: Use with no pick eats none.
+            Do("click Backpack.0", "click Backpack.2", "click _use", "click _use");
+            Scene.Resolve<Survival.Signals.AddItem>().Fire("Coconut", 2);
+            Do("click _use", "frames 1");
+            Assert.Equal("Coconut 2", Cell("Backpack.2"));
         }
 
         [Fact]

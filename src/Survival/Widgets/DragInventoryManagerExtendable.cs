@@ -69,7 +69,9 @@ namespace Survival.Widgets
 
         private void OnUse()
         {
-            _consumator.Consume(_selection.Selected);
+            // A pick whose cell was used up lost its mark and no longer counts.
+            var cell = _selection.Selected;
+            _consumator.Consume(cell != null && cell.Selected ? cell : null);
             _selection.Refresh();
         }
     }
