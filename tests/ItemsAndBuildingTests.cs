@@ -333,12 +333,20 @@ namespace Tests
             string icon;
             bool isCheck;
 
-            // Next to the 3x3 start raft: right, and built on Accept.
-            Assert.True(preview.Show(new Vector3(2, 1, 0), new Vector3(3, 0, 0), constructions.Find("ThatchFoundation"), out icon, out isCheck));
-            Assert.True(isCheck);
+            // A foundation from the crafting window: wrong over open sea, right next to the 3x3 start raft,
+            // and built there from the action button.
+            Do("click _crafting", "click ThatchFoundation", "click _craft", "click _close");
+            var player = Scene.Resolve<Survival.Views.Movement>();
+            player.SetPosition(new Vector3(2, 1, 0));
+            player.LookAt(new Vector3(4.5f, 0, 0));
+            Do("frames 2");
+            Assert.Contains("_builderPreview/_state: ThatchFoundation: wrong", Runner.Screen());
+            player.LookAt(new Vector3(3, 0, 0));
+            Do("frames 2");
             Assert.Contains("_builderPreview/_state: ThatchFoundation: right", Runner.Screen());
-            Assert.True(preview.Accept());
+            Do("click _action", "frames 1");
             Assert.Equal(10, builder.Sections.Count);
+            Assert.Equal(0, Count(Scene.ResolveId<IStorage>("belt"), "ThatchFoundation"));
 
             // The same spot again is taken: wrong, and Accept builds nothing.
             preview.Show(new Vector3(2, 1, 0), new Vector3(3, 0, 0), constructions.Find("ThatchFoundation"), out icon, out isCheck);
@@ -349,7 +357,8 @@ namespace Tests
 
             // Built from the action button, a station: aimed at, its use takes over and the preview goes.
             Scene.ResolveId<IStorage>("belt").Cells[4].Put(Scene.Resolve<Things.Models.Items>().Get("RainCatcher"), 1);
-            Do("drag _look 0 -1", "frames 8", "release _look", "frames 2");
+            player.LookAt(new Vector3(1, 0, 1));
+            Do("frames 2");
             Assert.Contains("_builderPreview/_state: RainCatcher: right", Runner.Screen());
             Do("click _action", "frames 1");
             Assert.Equal(11, builder.Sections.Count);
