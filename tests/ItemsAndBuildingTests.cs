@@ -337,6 +337,7 @@ namespace Tests
             // and built there from the action button.
             Do("click _crafting", "click ThatchFoundation", "click _craft", "click _close");
             var player = Scene.Resolve<Survival.Views.Movement>();
+            var belt = Scene.ResolveId<IStorage>("belt");
             player.SetPosition(new Vector3(2, 1, 0));
             player.LookAt(new Vector3(4.5f, 0, 0));
             Do("frames 2");
@@ -346,7 +347,7 @@ namespace Tests
             Assert.Contains("_builderPreview/_state: ThatchFoundation: right", Runner.Screen());
             Do("click _action", "frames 1");
             Assert.Equal(10, builder.Sections.Count);
-            Assert.Equal(0, Count(Scene.ResolveId<IStorage>("belt"), "ThatchFoundation"));
+            Assert.Equal(0, Count(belt, "ThatchFoundation"));
 
             // The same spot again is taken: wrong, and Accept builds nothing.
             preview.Show(new Vector3(2, 1, 0), new Vector3(3, 0, 0), constructions.Find("ThatchFoundation"), out icon, out isCheck);
@@ -356,7 +357,7 @@ namespace Tests
             Assert.Equal(10, builder.Sections.Count);
 
             // Built from the action button, a station: aimed at, its use takes over and the preview goes.
-            Scene.ResolveId<IStorage>("belt").Cells[4].Put(Scene.Resolve<Things.Models.Items>().Get("RainCatcher"), 1);
+            belt.Cells[4].Put(Scene.Resolve<Things.Models.Items>().Get("RainCatcher"), 1);
             player.LookAt(new Vector3(1, 0, 1));
             Do("frames 2");
             Assert.Contains("_builderPreview/_state: RainCatcher: right", Runner.Screen());

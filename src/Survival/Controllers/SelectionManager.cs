@@ -24,6 +24,7 @@ namespace Survival.Controllers
         private readonly List<Func<Cell, int, CellContainer, bool>> _filters = new List<Func<Cell, int, CellContainer, bool>>();
         private readonly List<Func<Cell, int, CellContainer, bool>> _putFilters = new List<Func<Cell, int, CellContainer, bool>>();
         private event Action _onRefresh;
+        private Cell _selected;
 
         public SelectionManager(CellContainer inventory, Items items)
         {
@@ -32,9 +33,14 @@ namespace Survival.Controllers
         }
 
         /// <summary>
-        /// The picked cell, or null.
+        /// The picked cell, or null. A picked cell that was emptied meanwhile (its thing used up)
+        /// lost its mark and is no longer picked, even if a replacement has landed in it since.
         /// </summary>
-        public Cell Selected { get; private set; }
+        public Cell Selected
+        {
+            get { return _selected != null && _selected.Selected ? _selected : null; }
+            private set { _selected = value; }
+        }
 
         public void Listen(Action onRefresh)
         {
@@ -106,13 +112,6 @@ namespace Survival.Controllers
             if (index < 0 || index >= storage.Cells.Length || !IsKnown(storage))
             {
                 return;
-            }
-
-            // A picked cell that was emptied meanwhile (its thing used up) lost its mark, even
-            // if a replacement has landed in it since.
-            if (Selected != null && !Selected.Selected)
-            {
-                Deselect();
             }
 
             var cell = storage.Cells[index];

@@ -69,9 +69,7 @@ namespace Survival.Widgets
 
         private void OnUse()
         {
-            // A pick whose cell was used up lost its mark and no longer counts.
-            var cell = _selection.Selected;
-            _consumator.Consume(cell != null && cell.Selected ? cell : null);
+            _consumator.Consume(_selection.Selected);
             _selection.Refresh();
         }
     }
