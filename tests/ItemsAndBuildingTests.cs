@@ -86,6 +86,11 @@ namespace Tests
             Assert.Equal(string.Empty, Cell("Backpack.0"));
             Assert.Equal("Wood 5", Cell("Backpack.10"));
             Assert.Equal(10, Scene.Resolve<Builder>().Sections.Count);
+
+            // With no player object to save, the autosave still waits its 15 s: play time grows by 15, not each frame.
+            Scene.Resolve<Survival.Views.Movement>().gameObject.SetActive(false);
+            Do("frames 460");
+            Assert.Equal(15, Scene.Resolve<Statistics.StatisticsManager>().Get("player.gameTime"));
         }
 
         [Fact]

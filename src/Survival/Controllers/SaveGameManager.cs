@@ -441,10 +441,11 @@ namespace Survival.Controllers
 
         public void Tick()
         {
-            // Every 15 real seconds, 15 seconds of play time are recorded and a save runs. Save
-            // resets _previous, so the interval restarts.
+            // Every 15 real seconds, 15 seconds of play time are recorded and a save runs. The
+            // interval restarts here, as Save returns early without a record or a player.
             if (Time.realtimeSinceStartup - _previous > 15)
             {
+                _previous = Time.realtimeSinceStartup;
                 _statisticsAdd.Fire("player.gameTime", 15);
                 Save();
             }
