@@ -216,6 +216,13 @@ namespace Tests
             {
                 Assert.Equal(before[i] + loot[i].Item2, Count(Backpack, loot[i].Item1));
             }
+
+            // More attempts than items: each item drops once. Trash alone: nothing drops. Either way the roll ends.
+            var model = Scene.Resolve<Survival.Models.DropContainers>().Get("ZombieSoldier").OpenedContainer;
+            model.MinCommon = model.MaxCommon = 4;
+            Assert.Equal(new[] { "RawFish", "Rope", "Stone" }, model.GetEntries().Select(e => e.Uid).OrderBy(u => u));
+            model.Items = new System.Collections.Generic.List<Survival.Models.ItemEntry> { new Survival.Models.ItemEntry { Uid = "Trash" } };
+            Assert.Empty(model.GetEntries());
         }
 
         [Fact]

@@ -52,8 +52,8 @@ namespace Survival.Models {
             private ItemEntry[] SetEntries(List<ItemEntry> items, int attempts) {
                 float totalWeight = 0;
                 int i = 0;
-                // Sized to the requested attempts, so if fewer items are picked the trailing slots
-                // stay null.
+                // Sized to the requested attempts, then cut to the items picked, as the roll ends
+                // early when the items run out and a Trash draw picks none.
                 ItemEntry[] entry = new ItemEntry[attempts];
 
                 for (int j = 0, c = items.Count; j < c; j++) {
@@ -61,7 +61,7 @@ namespace Survival.Models {
                 }
 
                 if (items.Count > 0) {
-                    while (attempts > 0) {
+                    while (attempts > 0 && items.Count > 0) {
                         // Float Random.Range can return the upper bound itself, which matches no
                         // item; that pass picks nothing and the loop runs again.
                         float randomWeight = UnityEngine.Random.Range(0, totalWeight);
@@ -69,10 +69,11 @@ namespace Survival.Models {
 
                         for (int j = 0, c = items.Count; j < c; j++) {
                             if (randomWeight >= weightSum && randomWeight < weightSum + items[j].Chance) {
-                                // Hitting Trash uses no attempt and removes nothing, so the draw
-                                // repeats; if Trash is the only item left the loop never ends.
-                                if (items[j].Uid == "Trash")
+                                // Hitting Trash uses an attempt, picks nothing and removes nothing.
+                                if (items[j].Uid == "Trash") {
+                                    attempts--;
                                     break;
+                                }
                                 entry[i] = items[j];
                                 // totalWeight is not reduced after the removal, so later draws can
                                 // land past the remaining weights and simply retry.
@@ -87,6 +88,7 @@ namespace Survival.Models {
                         }
                     }
                 }
+                Array.Resize(ref entry, i);
                 return entry;
             }
         }
