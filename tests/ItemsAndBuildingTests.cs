@@ -376,6 +376,15 @@ namespace Tests
             Do("click _action", "frames 1");
             Assert.Equal(11, builder.Sections.Count);
             Assert.DoesNotContain("_builderPreview/_state", Runner.Screen());
+
+            // A door between the viewer and a free spot makes it wrong.
+            var foundation = constructions.Find("ThatchFoundation");
+            Assert.True(preview.Show(new Vector3(2, 1, 1), new Vector3(3, 0, 1), foundation, out icon, out isCheck) && isCheck);
+            var door = new GameObject("Door").AddComponent<BoxCollider>();
+            door.size = new Vector3(0.2f, 0.2f, 0.2f);
+            door.transform.position = new Vector3(2.3f, 0.7f, 1);
+            preview.Show(new Vector3(2, 1, 1), new Vector3(3, 0, 1), foundation, out icon, out isCheck);
+            Assert.False(isCheck);
         }
 
         [Fact]

@@ -115,7 +115,7 @@ namespace Survival.Windows
             var falseTarget = false;
             // Placement is refused when the first object hit along this ray has "Door" in its
             // name.
-            if (Physics.Raycast(position, hit, out var ray, distance))
+            if (Physics.Raycast(position, hit - position, out var ray, distance))
             {
                 falseTarget = ray.transform.gameObject.name.Contains("Door");
             }
