@@ -520,7 +520,7 @@ namespace Survival.Controllers
                 _playerJson.Dublon = 100000;
 
                 var entry = _statisticsManager.GetGlobalEntry("player.gameLaunch");
-                if (entry != null && entry.Count > 0)
+                if (entry == null)
                 {
                     DOVirtual.DelayedCall(0.5f, () =>
                     {
