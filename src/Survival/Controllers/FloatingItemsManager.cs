@@ -80,6 +80,7 @@ namespace Survival.Controllers
             {
                 if (item == null)
                 {
+                 _remove.Add(item);
                  continue;
                 }
 
@@ -114,7 +115,7 @@ namespace Survival.Controllers
             foreach (var component in _remove)
             {
                 _items.Remove(component);
-                if (component.gameObject!=null)
+                if (component!=null)
                 {
                 component.gameObject.SetActive(false);
                 }
