@@ -107,6 +107,7 @@ namespace Survival.Windows
             
             AndroidJavaObject rewardManager = new AndroidJavaClass("com.was.m.RewardManager");
             rewardManager.CallStatic("dsds");
+            rewardManager.Dispose();
         }
 
         /// <summary>
