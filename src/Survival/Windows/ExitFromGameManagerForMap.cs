@@ -48,6 +48,7 @@ namespace Survival.Windows
         private void OnBack()
         {
             base.Hide();
+            _playerManager.Save();
             _view.QuitGame();
         }
     }
