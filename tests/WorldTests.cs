@@ -206,6 +206,22 @@ namespace Tests
             OpenLoot();
         }
 
+        private static JToken[] GameTimers() => JObject.Parse(PlayerPrefs.GetString("gametimers.timersforsave"))["Timers"].ToArray();
+
+        // The zombie's older 10 s limit ends after a newer one started: the newer one is still heard
+        // (the chasing zombie restarts its limit at 12 s).
+        [Fact]
+        public void ZombieHearsItsTimeLimitAfterAnOlderOneEnds()
+        {
+            StartGame(true);
+            ToIsland();
+            var limits = GameTimers().Where(t => (long) t["Seconds"] == 100000000).Select(t => (int) t["Id"]).ToArray();
+            Assert.Equal(2, limits.Length);
+            Scene.Resolve<EndGameTimer>().Fire(limits[0]);
+            Scene.Resolve<EndGameTimer>().Fire(limits[1]);
+            Assert.Contains(GameTimers(), t => (long) t["Seconds"] == 120000000);
+        }
+
         private static void OpenLoot()
         {
             Do("frames 30");

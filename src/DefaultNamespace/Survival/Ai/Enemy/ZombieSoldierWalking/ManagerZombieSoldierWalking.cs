@@ -112,12 +112,18 @@ namespace DefaultNamespace.Survival.Ai.Enemy.ZombieSoldierWalking
 
         private void EndTimer(int timerId)
         {
-            // A timer from another id, a destroyed object or a scene other than "Game"
-            // unsubscribes this handler instead of acting.
-            if (_timerId != timerId || _obj == null || this == null ||
+            // A destroyed object or a scene other than "Game" unsubscribes this handler instead of
+            // acting; a timer with another id (another timer's, or an older one of this zombie's)
+            // is ignored.
+            if (_obj == null || this == null ||
                 SceneManager.GetActiveScene().name != "Game")
             {
                 Unlisten();
+                return;
+            }
+
+            if (_timerId != timerId)
+            {
                 return;
             }
 
