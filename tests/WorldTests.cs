@@ -196,9 +196,10 @@ namespace Tests
             var start = zombie.transform.position;
             var hits = 0;
             Scene.Resolve<Damage>().Listen((from, damage) => hits += from == "Zombie" && damage == 10 ? 1 : 0);
-            Do("frames 120");
-            Assert.True(Vector3.Distance(zombie.transform.position, start) > 1f);
-            Do("frames 180");
+            // The chase runs at the soldier's 2 m/s: a second of it covers well over 1.5 m.
+            Do("frames 30");
+            Assert.True(start.x - zombie.transform.position.x > 1.5f);
+            Do("frames 90");
             Assert.InRange(hits, 1, 10);
 
             StrikeAt(zombie);

@@ -114,11 +114,10 @@ namespace DefaultNamespace.Survival.Ai.Enemy.ZombieSoldier
         protected void MoveTo(Vector3 moveDirection)
         {
             Vector3 movement = moveDirection - transform.position;
-            // Gravity is added before normalizing, so with a nearby target the motion points
-            // mostly down. For example, a target 1 m ahead with gravity 9.8 gives about 10%
-            // forward and 99% down.
-            movement += Vector3.down * _gravity;
+            // Gravity is added after normalizing, so the whole speed goes toward the target
+            // however near it is, and the fall comes on top of it.
             movement = movement.normalized * _speed;
+            movement += Vector3.down * _gravity;
             transform.LookAt(new Vector3(moveDirection.x, transform.position.y, moveDirection.z));
 
             // An acceleration of zero is treated as 1, so a zombie that was never given MoveTo
