@@ -18,6 +18,7 @@ namespace Plugins.Extensions.CrossPromoModule
 
         private string url = "http://promo-server.example/promo/MakeupAppWall.json";
         private string folderPath = "http://promo-server.example/promo/";
+        private string appFolder = "onehundred.doors.horror";
 
         private string formatImage = ".png";
 
@@ -26,7 +27,7 @@ namespace Plugins.Extensions.CrossPromoModule
             get
             {
                 D.Log(folderPath + Application.identifier + "/manifest.json");
-                return folderPath + "onehundred.doors.horror" + "/manifest.json";
+                return folderPath + appFolder + "/manifest.json";
             }
         }
 
@@ -73,9 +74,9 @@ namespace Plugins.Extensions.CrossPromoModule
 
         public string GetUrlImage(int number)
         {
-            D.Log(folderPath + "/" + Application.identifier + "/" + _crossPromoArray.GetPicturePath(number) +
+            D.Log(folderPath + appFolder + "/" + _crossPromoArray.GetPicturePath(number) +
                   formatImage);
-            return folderPath + "/" + Application.identifier + "/" + _crossPromoArray.GetPicturePath(number) +
+            return folderPath + appFolder + "/" + _crossPromoArray.GetPicturePath(number) +
                    formatImage;
         }
 
