@@ -8,6 +8,7 @@ using Host;
 using Installers;
 using Newtonsoft.Json.Linq;
 using Plugins.Extensions.CrossPromoModule;
+using Plugins.Extensions.CrossPromoModule.Classes;
 using Statistics;
 using Survival.Controllers;
 using Survival.Signals;
@@ -284,6 +285,12 @@ namespace Tests
             Assert.Equal(2, promo.GetCount());
             Assert.NotNull(promo.GetPicture(1));
             Assert.Contains("details?id=com.acme.puzzle.doors", Do("click _crossPromo"));
+
+            // A picture the server lacks still answers, with no texture, so the loaded count can be reached.
+            var answered = false;
+            promo.StartCoroutine(Downloader.Instance.LoadingResource("http://promo-server.example/promo/none.png", 0, (t, n) => answered = t == null));
+            Do("frames 1");
+            Assert.True(answered);
         }
     }
 }

@@ -48,6 +48,10 @@ namespace Plugins.Extensions.CrossPromoModule.Classes
             {
                 completeText(www.texture, number);
             }
+            else
+            {
+                completeText(null, number);
+            }
         }
     }
 }
