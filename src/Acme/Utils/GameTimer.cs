@@ -100,7 +100,7 @@ namespace Acme.Utils
             Debug.Log("StartTime=" + gameTime.StartTime + ", " + "Seconds=" + gameTime.Seconds + ","+ "real=" + GetSecondsNow());
             
             // Integer division truncates ticks to whole seconds, so 25,000,000 ticks left gives 2.
-            return (gameTime.StartTime + gameTime.Seconds - GetSecondsNow())/10000000L;
+            return (gameTime.StartTime + gameTime.Seconds - (gameTime.PauseTime != 0 ? gameTime.PauseTime : GetSecondsNow()))/10000000L;
         }
 
         private void Update()
