@@ -132,9 +132,9 @@ namespace EnemyNotificationSystem.Static
         private void OnLookAt()
         {
             GameObject safeCheck = _nearest.GetObject;
-            Debug.Log("коррд x="+_nearest.GetObject.transform.position.x+",y="+_nearest.GetObject.transform.position.y+",z="+_nearest.GetObject.transform.position.z);
             if (safeCheck)
             {
+                Debug.Log("коррд x="+_nearest.GetObject.transform.position.x+",y="+_nearest.GetObject.transform.position.y+",z="+_nearest.GetObject.transform.position.z);
                 // The 0.5f is passed to the look-at signal along with the target position.
                 _onLookAt.Fire(_nearest.GetObject.transform.position,0.5f);
             }
