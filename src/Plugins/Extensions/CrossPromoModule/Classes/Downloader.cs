@@ -22,7 +22,7 @@ namespace Plugins.Extensions.CrossPromoModule.Classes
 
         public IEnumerator LoadingResource(string url, System.Action<string> completeText)
         {
-            WWW www = new WWW(url);
+            using WWW www = new WWW(url);
             yield return www;
             if (www.error == null)
             {
@@ -32,7 +32,7 @@ namespace Plugins.Extensions.CrossPromoModule.Classes
 
         public IEnumerator LoadingResource(string url, System.Action<Texture2D> completeText)
         {
-            WWW www = new WWW(url);
+            using WWW www = new WWW(url);
             yield return www;
             if (www.error == null)
             {
@@ -42,7 +42,7 @@ namespace Plugins.Extensions.CrossPromoModule.Classes
 
         public IEnumerator LoadingResource(string url, int number, System.Action<Texture2D, int> completeText)
         {
-            WWW www = new WWW(url);
+            using WWW www = new WWW(url);
             yield return www;
             if (www.error == null)
             {
