@@ -150,9 +150,9 @@ namespace Plugins.Extensions.CrossPromoModule
 
         public bool IsAppInstalled(string bundleID)
         {
-            AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
-            AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
+            using AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
+            using AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
             Debug.Log(" ********LaunchOtherApp ");
             AndroidJavaObject launchIntent = null;
             try
@@ -167,6 +167,7 @@ namespace Plugins.Extensions.CrossPromoModule
             //if it is not launching null
             if (launchIntent == null)
                 return false;
+            launchIntent.Dispose();
             return true;
         }
     }
