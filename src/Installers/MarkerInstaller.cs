@@ -13,7 +13,7 @@ namespace Installers
 	/// <summary>
 	/// Creates and removes map markers for loot drop containers.
 	/// </summary>
-	public class MarkerInstaller : IInitializable 
+	public class MarkerInstaller : IInitializable, System.IDisposable
 	{
 		private readonly List<Marker> _markers = new List<Marker>();
 		List<Marker> _addMarkers = new List<Marker>();
@@ -87,7 +87,7 @@ namespace Installers
 			return _markers.IndexOf(marker);
 		}
 
-		void Dispose()
+		public void Dispose()
 		{
 			for (int i = 0; i < _markers.Count; i++)
 			{
