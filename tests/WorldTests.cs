@@ -8,6 +8,7 @@ using Host;
 using Installers;
 using Newtonsoft.Json.Linq;
 using Plugins.Extensions.CrossPromoModule;
+using Plugins.Extensions.CrossPromoModule.Classes;
 using Statistics;
 using Survival.Controllers;
 using Survival.Signals;
@@ -196,14 +197,31 @@ namespace Tests
             var start = zombie.transform.position;
             var hits = 0;
             Scene.Resolve<Damage>().Listen((from, damage) => hits += from == "Zombie" && damage == 10 ? 1 : 0);
-            Do("frames 120");
-            Assert.True(Vector3.Distance(zombie.transform.position, start) > 1f);
-            Do("frames 180");
+            // The chase runs at the soldier's 2 m/s: a second of it covers well over 1.5 m.
+            Do("frames 30");
+            Assert.True(start.x - zombie.transform.position.x > 1.5f);
+            Do("frames 90");
             Assert.InRange(hits, 1, 10);
 
             StrikeAt(zombie);
             StrikeAt(zombie);
             OpenLoot();
+        }
+
+        private static JToken[] GameTimers() => JObject.Parse(PlayerPrefs.GetString("gametimers.timersforsave"))["Timers"].ToArray();
+
+        // The zombie's older 10 s limit ends after a newer one started: the newer one is still heard
+        // (the chasing zombie restarts its limit at 12 s).
+        [Fact]
+        public void ZombieHearsItsTimeLimitAfterAnOlderOneEnds()
+        {
+            StartGame(true);
+            ToIsland();
+            var limits = GameTimers().Where(t => (long) t["Seconds"] == 100000000).Select(t => (int) t["Id"]).ToArray();
+            Assert.Equal(2, limits.Length);
+            Scene.Resolve<EndGameTimer>().Fire(limits[0]);
+            Scene.Resolve<EndGameTimer>().Fire(limits[1]);
+            Assert.Contains(GameTimers(), t => (long) t["Seconds"] == 120000000);
         }
 
         private static void OpenLoot()
@@ -267,6 +285,12 @@ namespace Tests
             Assert.Equal(2, promo.GetCount());
             Assert.NotNull(promo.GetPicture(1));
             Assert.Contains("details?id=com.acme.puzzle.doors", Do("click _crossPromo"));
+
+            // A picture the server lacks still answers, with no texture, so the loaded count can be reached.
+            var answered = false;
+            promo.StartCoroutine(Downloader.Instance.LoadingResource("http://promo-server.example/promo/none.png", 0, (t, n) => answered = t == null));
+            Do("frames 1");
+            Assert.True(answered);
         }
     }
 }
