@@ -221,7 +221,7 @@ namespace Survival.Windows.Panels {
 
         /// <summary>
         /// Cells 0 and 1 are always collected. From index 2 on, a cell is collected only when the
-        /// Data entry at the same position has a nonzero Value. Cells that are empty, or that would
+        /// Data entry "Cell{index - 2}" has a nonzero Value. Cells that are empty, or that would
         /// not fit in the backpack, are skipped and keep their contents.
         /// </summary>
         private void OnCollect()
@@ -230,7 +230,7 @@ namespace Survival.Windows.Panels {
             {
                 if (i > 1)
                 {
-                    var cell = this._instance.Data[i];
+                    var cell = this._instance.Data.First(x => x.Key == "Cell" + (i - 2));
                     if (cell.Value == 0)
                         continue;
                 }
