@@ -324,6 +324,19 @@ namespace Tests
         }
 
         [Fact]
+        public void ChristmasGiftLeftForLackOfRoomIsTakenLater()
+        {
+            StartGame();
+            CraftAndBuild("ChristmasTree", new Vector3(0, 0, 1));
+            // Gift 1 was taken earlier, gift 0 stayed for lack of room: the tree reopens on it.
+            var tree = Scene.Resolve<StationManager>().Select(Scene.Resolve<Builder>().Sections.Last());
+            tree.StorageOutput.Cells[0].Put(Scene.Resolve<Things.Models.Items>().Get("Candle"), 3);
+            Do("click _action", "frames 1", "click _videoGift", "click _takeGifts", "frames 1");
+            Assert.True(tree.StorageOutput.Cells[0].IsEmpty());
+            Assert.DoesNotContain("_christmas/", Runner.Screen());
+        }
+
+        [Fact]
         public void PreviewTurnsRightOrWrongAndAcceptBuilds()
         {
             StartGame();

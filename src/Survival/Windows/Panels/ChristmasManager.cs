@@ -326,7 +326,7 @@ namespace Survival.Windows.Panels {
 
             cell = this._instance.StorageOutput.Cells[1];
 
-            if (!this._view.IsVideoButtonEnable(1))
+            if (!this._view.IsVideoButtonEnable(1) && cell.Thing != null)
                 if (this._container.IsEnoughSpace(cell.Thing.Uid, cell.Quantity))
                 {
                     this._container.Put(cell.Thing.Uid, cell.Quantity);
@@ -336,6 +336,7 @@ namespace Survival.Windows.Panels {
             if (!this._view.IsVideoButtonEnable(0))
             {
                 this._save.GetPlayer().Dublon += (int)this._instance.Data.First(x => x.Key == "Dublons").Value;
+                this._instance.Data.First(x => x.Key == "Dublons").Value = 0;
             }
 
             // The unlock flags are cleared after payout, so the next round's extra rewards need
