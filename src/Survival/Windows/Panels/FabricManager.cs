@@ -149,8 +149,8 @@ namespace Survival.Windows.Panels
         {
             foreach (var cell in _instance.StorageOutput.Cells)
             {
-                // Stops at the first empty cell, so cells after a gap are not collected.
-                if (cell.Thing == null) return;
+                // Empty cells are skipped, so cells after a gap are collected too.
+                if (cell.Thing == null) continue;
                 // Cells that do not fit in the inventory stay in the station.
                 if (!_container.IsEnoughSpace(cell.Thing.Uid, cell.Quantity)) continue;
 
