@@ -144,8 +144,8 @@ namespace Survival.Windows.Panels {
                 break;
                 // Any other result, such as skipped, shows the no-video alert with no reward.
                 default:
-                _transitions.Alert.Fire("NoVideo");
                 _transitions.Back.Fire();
+                _transitions.Alert.Fire("NoVideo");
                 break;
             }
         }
