@@ -55,8 +55,8 @@ namespace Survival.Windows.Panels {
             _view.Set(_current.ItemsToDrop);
             for (int i = 0; i < _current.ItemsToDrop.Cells.Length; i++) {
                 var cell = _current.ItemsToDrop.Cells[i];
-                // Every cell is dereferenced here, so every cell must hold a thing; a null left by
-                // the loot roll would throw.
+                // Empty cells are skipped, as in OnClose; their slots stay blank.
+                if (cell.Thing == null) continue;
                 var name = _localization.Get(cell.Thing.Uid + ".Name");
                 _view.Refresh(i, UISupport.GetSprite(cell.Thing.Icon), cell.Quantity, name, Color.white);
             }
@@ -90,7 +90,6 @@ namespace Survival.Windows.Panels {
         }
 
         private void OnClose() {
-            _statisticsInc.Fire("player.loot." + _current.Uid);
             // Null checks skip empty cells.
             foreach (var cell in _current.ItemsToDrop.Cells) {
                 if (cell != null && cell.Thing != null) {
@@ -102,7 +101,6 @@ namespace Survival.Windows.Panels {
 
         private void CloseWindow() {
             _statisticsInc.Fire("interface.backpack.exit");
-            // The loot stat is also fired in OnClose, so that path counts it twice.
             _statisticsInc.Fire("player.loot." + _current.Uid);
             _interstitialController.Show();
             _transitions.Back.Fire();
