@@ -152,8 +152,8 @@ namespace Survival.Windows.Panels
             switch (kind)
             {
                 case RestoringType.Hunger:
-                    // Stored in a field so the video callback knows which status to raise; a
-                    // second press before the callback would overwrite it.
+                    // Stored in a field for the video callback, which sets it again from its own
+                    // kind, since a second press before the callback overwrites it.
                     _currentStatus = _statusPlayer.Hunger;
                     break;
                 case RestoringType.Thirst:
@@ -189,9 +189,11 @@ namespace Survival.Windows.Panels
                     {
                         case RestoringType.Hunger:
                             _hunger.Timer = 0;
+                            _currentStatus = _statusPlayer.Hunger;
                             break;
                         case RestoringType.Thirst:
                             _thirst.Timer = 0;
+                            _currentStatus = _statusPlayer.Thirst;
                             break;
                     }
                     
