@@ -138,6 +138,7 @@ namespace Survival.Windows.Panels
         }
 
         private bool _listen;
+        private Tween _enableMovement;
 
         public void Listen()
         {
@@ -164,6 +165,7 @@ namespace Survival.Windows.Panels
                 return;
             _listen = false;
             _lookAt.Unlisten(OnPlayerLookAt);
+            _enableMovement?.Kill();
             _view.Unlisten();
             _screenState.Unlisten(_view.OnScreenStateChange);
             _onSwimming.Unlisten(OnSwimming);
@@ -210,7 +212,8 @@ namespace Survival.Windows.Panels
             // Controls stay unbound while the camera looks at the target, and are rebound after
             // the given time.
             _view.Unlisten();
-            DOVirtual.DelayedCall(time, EnableMovement);
+            _enableMovement?.Kill();
+            _enableMovement = DOVirtual.DelayedCall(time, EnableMovement);
         }
 
         private void EnableMovement()
@@ -362,6 +365,8 @@ namespace Survival.Windows.Panels
                 {
                     _currentLerp.NotActual();
                     _currentLerp = null;
+                    _lastPressed = false;
+                    _view.SetPower(0);
                 }
 
                 return;
