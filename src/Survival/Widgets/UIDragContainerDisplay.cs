@@ -74,8 +74,8 @@ namespace Survival.Widgets
         {
             var cell = UnityEngine.Object.Instantiate(_prefab, _container, false);
 
-            var cmpn = cell.gameObject.AddComponent<ItemObjectDescription>();
-            _descriptions.Add(cmpn);
+            var description = cell.gameObject.AddComponent<ItemObjectDescription>();
+            _descriptions.Add(description);
 
             // Injection runs after the component is added, so the new ItemObjectDescription
             // receives its dependencies too.
@@ -132,8 +132,8 @@ namespace Survival.Widgets
             for (var i = 0; i < Cells.Count; i++)
             {
                 // Local copy so each cell binds its own slot index.
-                var ii = i;
-                Cells[ii].Listen(ii, onClick, onDrag, dragItem, _storage);
+                var index = i;
+                Cells[index].Listen(index, onClick, onDrag, dragItem, _storage);
  
             }
         }
