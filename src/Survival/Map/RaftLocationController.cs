@@ -49,7 +49,7 @@ namespace Survival.Map
 
             // The label needs the view to be a RaftLocationView, and the cast below throws
             // otherwise.
-            string buttonUid = SetButtonUid();
+            string buttonUid = GetButtonUid();
 
             ((RaftLocationView)_view).SetButtonName(buttonUid);
         }
@@ -64,7 +64,7 @@ namespace Survival.Map
            return _view.GetPosition();
         }
 
-        private string SetButtonUid()
+        private string GetButtonUid()
         {
             // StartNewGame only when the local launch count is 0 and no global launch entry
             // exists. Every other case gives Resume.
