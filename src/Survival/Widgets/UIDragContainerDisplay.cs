@@ -131,9 +131,7 @@ namespace Survival.Widgets
             
             for (var i = 0; i < Cells.Count; i++)
             {
-                // Local copy so each cell binds its own slot index.
-                var index = i;
-                Cells[index].Listen(index, onClick, onDrag, dragItem, _storage);
+                Cells[i].Listen(i, onClick, onDrag, dragItem, _storage);
  
             }
         }
