@@ -140,7 +140,7 @@ namespace DefaultNamespace.Survival.Islands.View.Windows.Managers
 
                 foreach (var item in model.OpenedContainer.Items)
                 {
-                    AddItem(dics, item.Uid, (int)Mathf.RoundToInt(item.Chance));
+                    AddItem(dics, item.Uid, Mathf.RoundToInt(item.Chance));
                 }
             }
             
