@@ -57,14 +57,14 @@ namespace Installers
 
             Container
                 .Bind<StackContainer>()
-                .FromMethod(с => GetContainersFactory(с).Stack(backpack))
+                .FromMethod(c => GetContainersFactory(c).Stack(backpack))
                 .WhenInjectedInto<Survival.Controllers.InventoryObserver>();
 
             // Argument order differs between consumers: consumption lists the backpack first,
             // crafting the belt first.
             Container
                 .Bind<StackContainer>()
-                .FromMethod(с => GetContainersFactory(с).SuperStack(backpack, belt))
+                .FromMethod(c => GetContainersFactory(c).SuperStack(backpack, belt))
                 .WhenInjectedInto<Survival.Windows.Consumator>();
 
             Container
