@@ -41,14 +41,14 @@ namespace Installers
 		{
 			// Tutorial drops use style value 7 and others use 5; tutorial markers also get an
 			// arrow and a 1-based support id.
-			int color = tutorial ? 7 : 5;
+			int style = tutorial ? 7 : 5;
 			for (int i = 0; i < pickables.Count; i++)
 			{
 				var gameObject = pickables[i].gameObject;
 				// Copy of the index so each pickup closure keeps its own element rather than the
 				// final loop value.
 				int k = i;
-				var marker = new Marker(gameObject.GetInstanceID().ToString(), "icon_loot_01",gameObject.transform.position+Vector3.up*0.5f, color, new Color(0.15294118f, 0.654902f, 0.019607844f, 1),new Color(0.15294118f, 0.654902f, 0.019607844f, 1), false, true,false,() => PickUp(pickables[k]));
+				var marker = new Marker(gameObject.GetInstanceID().ToString(), "icon_loot_01",gameObject.transform.position+Vector3.up*0.5f, style, new Color(0.15294118f, 0.654902f, 0.019607844f, 1),new Color(0.15294118f, 0.654902f, 0.019607844f, 1), false, true,false,() => PickUp(pickables[k]));
 				if (tutorial)
 				{
 					marker.WithArrow = true;

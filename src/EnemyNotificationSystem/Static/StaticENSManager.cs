@@ -147,13 +147,13 @@ namespace EnemyNotificationSystem.Static
         /// </summary>
         private BaseEnemyManager FindNearest()
         {
-            int iterator = 0;
+            int nearestIndex = 0;
             for (int i = 1; i < _enemyDistances.Count; i++)
             {
-                if (_enemyDistances[i] < _enemyDistances[iterator])
-                    iterator = i;
+                if (_enemyDistances[i] < _enemyDistances[nearestIndex])
+                    nearestIndex = i;
             }
-            return _enemyList[iterator];
+            return _enemyList[nearestIndex];
         }
 
         private void RefreshNearest(BaseEnemyManager manager)

@@ -148,12 +148,12 @@ namespace DefaultNamespace.Survival.Islands.View.Windows.Managers
             // trophy order.
             dics =  dics.OrderBy(pair => pair.Value).ToDictionary(pair => pair.Key, pair => pair.Value);;
 
-            List<string> val =  dics.Keys.ToList();
+            List<string> keys =  dics.Keys.ToList();
 
             // Copies at most four keys, which is the array size.
             for (int i = 0; i < (dics.Count <= 4 ? dics.Count : 4); i++)
             {
-                trophies[i] = val[i];
+                trophies[i] = keys[i];
             }
 
             return trophies;
