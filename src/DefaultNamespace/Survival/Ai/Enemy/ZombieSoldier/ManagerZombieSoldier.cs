@@ -6,8 +6,8 @@ using Zenject;
 namespace DefaultNamespace.Survival.Ai.Enemy.ZombieSoldier
 {
     /// <summary>
-    /// The soldier zombie's parts: a finished animation reports done (DoAction1), reaching the
-    /// player in a chase reports fail (DoAction2); death breaks into any step and goes to 3.
+    /// The soldier zombie's parts: a finished animation reports done (ReportDone), reaching the
+    /// player in a chase reports fail (ReportFail); death breaks into any step and goes to 3.
     /// </summary>
     public abstract class ManagerZombieSoldier : BaseEnemyManager
     {
@@ -15,12 +15,12 @@ namespace DefaultNamespace.Survival.Ai.Enemy.ZombieSoldier
 
         protected abstract void GenerateLogic();
 
-        protected virtual void DoAction1()
+        protected virtual void ReportDone()
         {
             _actionDone.Fire(GetUid, TypeEndAction.Done);
         }
 
-        protected virtual void DoAction2()
+        protected virtual void ReportFail()
         {
             _actionDone.Fire(GetUid, TypeEndAction.Fail);
         }

@@ -32,23 +32,23 @@ namespace DefaultNamespace.Survival.Ai.Enemy.ZombieSoldierWalking
                     // Each idle start or finished animation restarts a 10 s timer. EndTimer
                     // reports failure only if it fires while the zombie is still on step 0.
                     _timerId = _gameTimer.Start(10f, true);
-                    _move.StartAnimation("Idle", DoAction1);
+                    _move.StartAnimation("Idle", ReportDone);
                     _move.Idle(_model.MovementSpeed.ToString(), _model.AttackRange.ToString());
                     break;
                 case 1:
-                    _move.StartAnimation("Move", DoAction1);
-                    _move.MoveTo(1f, DoAction2);
+                    _move.StartAnimation("Move", ReportDone);
+                    _move.MoveTo(1f, ReportFail);
                     break;
                 case 2:
-                    _attack.StartAnimation("Attack", DoAction1);
+                    _attack.StartAnimation("Attack", ReportDone);
                     // The argument order matches the SoldierAttack parse order: range, attacks per
                     // second, damage.
                     _attack.MeleeAttack(_model.AttackRange.ToString(), _model.AttackSpeed.ToString(),
                         ScoreDamage().ToString());
                     break;
                 case 5:
-                    _move.StartAnimation("Move", DoAction1);
-                    _move.MoveToNearObject(0.4f,  DoAction2);
+                    _move.StartAnimation("Move", ReportDone);
+                    _move.MoveToNearObject(0.4f,  ReportFail);
                     break;
                 case 3:
                     // The listener is removed before dying, so a late timer cannot report failure
@@ -57,7 +57,7 @@ namespace DefaultNamespace.Survival.Ai.Enemy.ZombieSoldierWalking
                     _move.Stop();
                     _attack.Stop();
                     _damageable.DestroyEnemyMarker();
-                    _damageable.StartDieAnimation("Die", 0.75f, DoAction1);
+                    _damageable.StartDieAnimation("Die", 0.75f, ReportDone);
                     break;
                 case 4:
                     MakeDropContainer();
@@ -66,9 +66,9 @@ namespace DefaultNamespace.Survival.Ai.Enemy.ZombieSoldierWalking
             }
         }
 
-        protected override void DoAction1()
+        protected override void ReportDone()
         {
-            base.DoAction1();
+            base.ReportDone();
             _timerId = _gameTimer.Start(10f, true);
         }
 
