@@ -34,10 +34,10 @@ namespace Acme.Utils
                 WithPause = withPause;
                 // StartTime is local wall-clock ticks, so time that passes while the game is
                 // closed still counts after a reload.
-                StartTime = GetSecondsNow();
+                StartTime = GetTicksNow();
             }
 
-            private long GetSecondsNow()
+            private long GetTicksNow()
             {
                 return DateTime.Now.Ticks;
             }
@@ -64,7 +64,7 @@ namespace Acme.Utils
             Debug.Log("Create timer with length " + seconds);
             // Seconds holds DateTime ticks, at 10,000,000 per second, so 1.5 s becomes 15,000,000
             // ticks.
-            long secondsLong = (long)Mathf.Round(seconds * 10000000f); 
+            long ticks = (long)Mathf.Round(seconds * TimeSpan.TicksPerSecond); 
             // The new id is one above the highest id in the list, starting at 1. An id can come
             // back once the timer holding the highest id is gone.
             int newId = 1;
@@ -75,7 +75,7 @@ namespace Acme.Utils
                     newId = existing.Id + 1;
                 }
             }
-            _timers.Timers.Add(new GameTime(secondsLong, withPause));
+            _timers.Timers.Add(new GameTime(ticks, withPause));
             _timers.Timers[_timers.Timers.Count - 1].Id = newId;
             Save();
             return _timers.Timers[_timers.Timers.Count - 1].Id;
@@ -97,10 +97,10 @@ namespace Acme.Utils
                 return 0;
             }
             
-            Debug.Log("StartTime=" + gameTime.StartTime + ", " + "Seconds=" + gameTime.Seconds + ","+ "real=" + GetSecondsNow());
+            Debug.Log("StartTime=" + gameTime.StartTime + ", " + "Seconds=" + gameTime.Seconds + ","+ "real=" + GetTicksNow());
             
             // Integer division truncates ticks to whole seconds, so 25,000,000 ticks left gives 2.
-            return (gameTime.StartTime + gameTime.Seconds - (gameTime.PauseTime != 0 ? gameTime.PauseTime : GetSecondsNow()))/10000000L;
+            return (gameTime.StartTime + gameTime.Seconds - (gameTime.PauseTime != 0 ? gameTime.PauseTime : GetTicksNow()))/TimeSpan.TicksPerSecond;
         }
 
         private void Update()
@@ -114,7 +114,7 @@ namespace Acme.Utils
                 // A pausable timer with a nonzero PauseTime is frozen; zero means it is running.
                 if ((_timers.Timers[i].WithPause && _timers.Timers[i].PauseTime == 0) || !_timers.Timers[i].WithPause)
                 {
-                    if (_timers.Timers[i].StartTime + _timers.Timers[i].Seconds < GetSecondsNow())
+                    if (_timers.Timers[i].StartTime + _timers.Timers[i].Seconds < GetTicksNow())
                     {
                         _endGameTimer.Fire(_timers.Timers[i].Id);
                         Debug.Log("timer end = " + _timers.Timers[i].Id + ","+_timers.Timers[i].Seconds);
@@ -147,7 +147,7 @@ namespace Acme.Utils
             }
         }
 
-        private long GetSecondsNow()
+        private long GetTicksNow()
         {
             return DateTime.Now.Ticks;
         }
@@ -161,7 +161,7 @@ namespace Acme.Utils
                 {
                     if (gameTime.WithPause)
                     {
-                        gameTime.PauseTime = GetSecondsNow();
+                        gameTime.PauseTime = GetTicksNow();
                     }
                 }
                 Save();
@@ -174,7 +174,7 @@ namespace Acme.Utils
                     {
                         // On resume StartTime moves forward by the paused span, so a 3 s pause
                         // adds 30,000,000 ticks and the paused time never counts.
-                        gameTime.StartTime = gameTime.StartTime + (GetSecondsNow() - gameTime.PauseTime);
+                        gameTime.StartTime = gameTime.StartTime + (GetTicksNow() - gameTime.PauseTime);
                         gameTime.PauseTime = 0;
                     }
                 }
