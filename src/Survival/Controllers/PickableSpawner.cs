@@ -83,16 +83,16 @@ namespace Survival.Controllers
             _generator.Initialize();
             // The remaining wait is kept across a pause so the timer resumes where it left off
             // instead of firing at once.
-            _onPause.Listen(b =>
+            _onPause.Listen(paused =>
             {
-                if (b)
+                if (paused)
                 {
-                    _isPause = b;
+                    _isPause = paused;
                     _timeDifference = _next - Time.time;
                 }
                 else 
                 {
-                    _isPause = b;
+                    _isPause = paused;
                     _next = _timeDifference + Time.time;
                 }
             });
@@ -113,22 +113,22 @@ namespace Survival.Controllers
             _removeSpecial.Listen(OnUseSpecial);
         }
 
-        private void OnUseSpecial(string obj)
+        private void OnUseSpecial(string uid)
         {
-            _specialItems.Remove(obj);
+            _specialItems.Remove(uid);
         }
 
-        private void OnGetSpecial(string obj)
+        private void OnGetSpecial(string uid)
         {
-            if (!_specialItems.Contains(obj))
+            if (!_specialItems.Contains(uid))
             {
-                _specialItems.Add(obj);
+                _specialItems.Add(uid);
             }
         }
 
-        private void OnTestSpawn(string obj)
+        private void OnTestSpawn(string uid)
         {
-            InstantiateItem(_generator.Get(obj), true);
+            InstantiateItem(_generator.Get(uid), true);
         }
 
         public void Unlisten()

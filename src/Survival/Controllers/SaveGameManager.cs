@@ -455,18 +455,18 @@ namespace Survival.Controllers
         /// The grid index is offset by 15 and doubled. For example, xPos 1 gives X = 17, while the
         /// world position stays (1, 0, zPos).
         /// </summary>
-        private void CreateThatchFoundation(Construction f, int xPos, int zPos)
+        private void CreateThatchFoundation(Construction foundation, int xPos, int zPos)
         {
             _builder.Create(new Section
             {
                 Uid = Guid.NewGuid().ToString(),
-                Element = f.Uid,
+                Element = foundation.Uid,
                 X = 15 + 2 * xPos,
                 Y = 15 + 2 * zPos,
                 Z = 0,
                 Position = new Vector3(xPos, 0, zPos),
                 Orientation = Air.Ground
-            }, f);
+            }, foundation);
         }
         /// <summary>
         /// Lays a 3x3 thatch foundation, grid cells 15..19 in steps of 2. Builder.Load runs first
@@ -474,7 +474,7 @@ namespace Survival.Controllers
         /// </summary>
         private void CreateStartingRaft()
         {
-            var f = _constructions.Find("ThatchFoundation");
+            var foundation = _constructions.Find("ThatchFoundation");
 
             _builder.Load();
 
@@ -482,7 +482,7 @@ namespace Survival.Controllers
             {
                 for (int j = 0; j < 3; j++)
                 {
-                    CreateThatchFoundation(f, i, j);
+                    CreateThatchFoundation(foundation, i, j);
                 }
             }
         }
@@ -536,14 +536,14 @@ namespace Survival.Controllers
         void BuildBarrier()
         {
             var construction = _constructions.Find("ColliderBarrier");
-            var obj = Object.Instantiate(construction.Prefab);
+            var barrier = Object.Instantiate(construction.Prefab);
             // Kept in a field so TutorialOnDone can unlisten this same delegate. The null check
             // covers a barrier that was already destroyed with its scene.
             _stepDone = () =>
                         {
-                            if (obj != null)
+                            if (barrier != null)
                             {
-                                Object.Destroy(obj);
+                                Object.Destroy(barrier);
                             }
 
                             TutorialOnDone(); 
