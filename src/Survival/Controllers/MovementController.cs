@@ -160,11 +160,11 @@ namespace Survival.Controllers
                             var colliders = Physics.OverlapSphere(_view.Position, _settings.Radius, _settings.Layer);
                             if (colliders != null && colliders.Length > 0)
                             {
-                                foreach (var raycastHit in colliders)
+                                foreach (var collider in colliders)
                                 {
-                                    var tmpCollisionNormal = new Vector2(_view.Position.x, _view.Position.z);
-                                    var colNormal = new Vector2(raycastHit.transform.position.x, raycastHit.transform.position.z);
-                                    var col_to_point = colNormal - tmpCollisionNormal;
+                                    var playerPosition = new Vector2(_view.Position.x, _view.Position.z);
+                                    var colliderPosition = new Vector2(collider.transform.position.x, collider.transform.position.z);
+                                    var col_to_point = colliderPosition - playerPosition;
                                     var currentDirection = new Vector2(_velocity.x, _velocity.z);
                                     var result = Vector2.Angle(col_to_point, currentDirection);
                                     if (currentDirection.sqrMagnitude > 0)
