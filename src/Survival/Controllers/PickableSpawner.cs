@@ -142,7 +142,7 @@ namespace Survival.Controllers
 
         private void OnInstantiate(GameObject gameObject)
         {
-            var pickable = gameObject.AddComponent<PickableComponent>();
+            gameObject.AddComponent<PickableComponent>();
         }
 
         public bool IsPaused => false;
