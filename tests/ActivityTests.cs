@@ -14,7 +14,7 @@ using Object = UnityEngine.Object;
 
 namespace Tests
 {
-    /// <summary>Job 3's action button, clicked from the start: the activities the player aims with.</summary>
+    /// <summary>The action button, clicked from the start: the activities the player aims with.</summary>
     public class ActivityTests : SceneTest
     {
         public ActivityTests()

@@ -19,7 +19,7 @@ using Object = UnityEngine.Object;
 
 namespace Tests
 {
-    /// <summary>Jobs 3-6, 15-17 and 26: HUD, movement, statuses, pause, leaving, alerts, menu toggle.</summary>
+    /// <summary>HUD, movement, statuses, pause, leaving, alerts, menu toggle.</summary>
     public class HudAndPlayerTests : SceneTest
     {
         private static PlayerStatus Status => Scene.Resolve<PlayerStatus>();

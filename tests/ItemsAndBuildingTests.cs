@@ -15,7 +15,7 @@ using Object = UnityEngine.Object;
 namespace Tests
 {
     /// <summary>
-    /// Jobs 1, 2, 7-12, 14, 18 and 20: items moving between storages, crafting, stations, loot,
+    /// Items moving between storages, crafting, stations, loot,
     /// building and floating pickups, each run in the Game scene from a fresh save folder.
     /// </summary>
     public class ItemsAndBuildingTests : SceneTest

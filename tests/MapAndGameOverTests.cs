@@ -15,7 +15,7 @@ using Object = UnityEngine.Object;
 
 namespace Tests
 {
-    /// <summary>Jobs 27-29 and the scene starts: Map, island events, GameOver and respawn.</summary>
+    /// <summary>The scene starts: Map, island events, GameOver and respawn.</summary>
     public class MapAndGameOverTests : SceneTest
     {
         private static string Start(string scene)

@@ -20,7 +20,7 @@ using Object = UnityEngine.Object;
 
 namespace Tests
 {
-    /// <summary>Jobs 13, 19, 21-25: dublon chest, processes, game timers, enemies, islands, cross-promo.</summary>
+    /// <summary>Dublon chest, processes, game timers, enemies, islands, cross-promo.</summary>
     public class WorldTests : SceneTest
     {
         // .NET reads http_proxy once, at the first download of the process: point it at the promo server first.
