@@ -15,7 +15,7 @@ using Object = UnityEngine.Object;
 
 namespace Tests
 {
-    /// <summary>The scene starts: Map, island events, GameOver and respawn.</summary>
+    /// <summary>Map, island events, GameOver and respawn, and the scene starts.</summary>
     public class MapAndGameOverTests : SceneTest
     {
         private static string Start(string scene)
