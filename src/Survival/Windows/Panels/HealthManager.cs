@@ -97,7 +97,7 @@ namespace Survival.Windows.Panels
         {
             _view.Refresh(_statusPlayer);
 
-            _currentHungre = (float)_statusPlayer.Hunger.Value / (float)_statusPlayer.Hunger.Maximum;
+            _currentHungre = (float)_statusPlayer.Hunger.Value / _statusPlayer.Hunger.Maximum;
             
             if (_currentHungre < _preloadPercent && !_preloaded)
             {
@@ -122,7 +122,7 @@ namespace Survival.Windows.Panels
                 _view.HungerRestoringActive(false);
             }
 
-            _currentThirst = (float)_statusPlayer.Thirst.Value / (float)_statusPlayer.Thirst.Maximum;
+            _currentThirst = (float)_statusPlayer.Thirst.Value / _statusPlayer.Thirst.Maximum;
 
             if (_currentThirst < _preloadPercent && !_preloaded)
             {
@@ -198,7 +198,7 @@ namespace Survival.Windows.Panels
                     }
                     
                     // Adds 25% of maximum, capped at full: 40/100 becomes 65, 90/100 becomes 100.
-                    _currentStatus.SetValue((int)((float)_currentStatus.Maximum * Mathf.Min((float)_currentStatus.Value / _currentStatus.Maximum + _restoringPercent, 1f)));
+                    _currentStatus.SetValue((int)(_currentStatus.Maximum * Mathf.Min((float)_currentStatus.Value / _currentStatus.Maximum + _restoringPercent, 1f)));
                     
                     _analytics.Event("player.status.restore", new Dictionary<string, object> { { "restoretype", _currentStatus.Uid } });
                     _analytics.Event("ad.impression.vast", new Dictionary<string, object> { { "ad_place", "restoring" } });
