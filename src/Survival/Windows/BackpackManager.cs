@@ -43,7 +43,7 @@ namespace Survival.Windows
         private readonly UIDragItem _dragItem;
         private readonly IBackpack _inventory;
         private readonly DragInventoryManager _inventoryManager;
-        private bool _bool;
+        private bool _resetBlinkHooked;
         private readonly LowStatusSignal _lowStatus;
         private readonly InterstitialController _interstitialController;
         private readonly Installers.Pause _pause;
@@ -131,7 +131,7 @@ namespace Survival.Windows
                     _active.Listen();
                 }
 
-                _lowStatus.Listen(SomeMethod);
+                _lowStatus.Listen(OnLowStatus);
                 _inventory.Listen();
                 
                 _onBonfireTutorial.Listen(OnBonfireTutorial);
@@ -152,7 +152,7 @@ namespace Survival.Windows
                 _active.Unlisten();
             }
 
-            _lowStatus.Unlisten(SomeMethod);
+            _lowStatus.Unlisten(OnLowStatus);
             _inventory.Unlisten();
             
             _onBonfireTutorial.Unlisten(OnBonfireTutorial);
@@ -160,19 +160,19 @@ namespace Survival.Windows
             
         }
 
-        private void OnBonfireTutorial(bool cond)
+        private void OnBonfireTutorial(bool isBonfireTutorial)
         {
-            _isBonfireTutorial = cond;
+            _isBonfireTutorial = isBonfireTutorial;
         }
 
         /// <summary>
-        /// On a low status, ResetBlink is hooked to the back signal. _bool records this so OnClose
+        /// On a low status, ResetBlink is hooked to the back signal. _resetBlinkHooked records this so OnClose
         /// can unhook it.
         /// </summary>
-        private void SomeMethod(bool cond, string statusUid)
+        private void OnLowStatus(bool isLow, string statusUid)
         {
             _transitions.Back.Listen(_inventoryManager.ResetBlink);
-            _bool = true;
+            _resetBlinkHooked = true;
         }
 
         public void OnClose()
@@ -207,10 +207,10 @@ namespace Survival.Windows
             _transitions.Back.Fire();
 
             // ResetBlink is unhooked only after Back has fired, so it still runs on this close.
-            if (_bool)
+            if (_resetBlinkHooked)
             {
                 _transitions.Back.Unlisten(_inventoryManager.ResetBlink);
-                _bool = false;
+                _resetBlinkHooked = false;
             }
             
             _interstitialController.Show();
