@@ -126,12 +126,12 @@ namespace Survival.Windows
             
             var managers = _islandsGenerator.IslandManagers;
             
-            foreach (var m in managers)
+            foreach (var manager in managers)
             {
-                var mmm = m.GetModel();
-                if (mmm.id == model.id)
+                var managerModel = manager.GetModel();
+                if (managerModel.id == model.id)
                 {
-                    m.SetModel(model);
+                    manager.SetModel(model);
                 }
             }
             

@@ -159,9 +159,9 @@ namespace Survival.Windows
         /// </summary>
         private bool BoatOnTheWatter(Construction construction, Vector3 position)
         {
-            var cond = construction.SectionType == SectionType.InWaterConnected || 
-                       construction.SectionType == SectionType.InWater;
-            if (cond && position.y > 0f)
+            var isWaterPiece = construction.SectionType == SectionType.InWaterConnected || 
+                               construction.SectionType == SectionType.InWater;
+            if (isWaterPiece && position.y > 0f)
             {
                 return false;
             }
