@@ -248,14 +248,14 @@ namespace Survival.Windows.Panels {
                 if (this._instance.Manufacture.Recipe == null)
                     return false;
 
-                var div = storage.Storage.Selected;
-                if (div == null || div.Thing == null || div.Thing.Uid.Uid != cell.Thing.Uid.Uid)
+                var selected = storage.Storage.Selected;
+                if (selected == null || selected.Thing == null || selected.Thing.Uid.Uid != cell.Thing.Uid.Uid)
                     return false;
 
                 if (cell.Thing == null)
                     return true;
 
-                if ((cell.Quantity + div.Quantity) > div.Thing.StackSize)
+                if ((cell.Quantity + selected.Quantity) > selected.Thing.StackSize)
                     return false;
             }
 

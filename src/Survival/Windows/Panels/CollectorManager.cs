@@ -155,14 +155,14 @@ namespace Survival.Windows.Panels {
         private bool PutFilter(Cell cell, int index, CellContainer storage) {
             if (this._instance != null && this._instance.StorageOutput != null && storage != null && storage.Storage == this._instance.StorageOutput && cell != null && cell.Thing != null)
             {
-                var div = storage.Storage.Selected;
-                if (div == null || div.Thing == null || div.Thing.Uid.Uid != cell.Thing.Uid.Uid)
+                var selected = storage.Storage.Selected;
+                if (selected == null || selected.Thing == null || selected.Thing.Uid.Uid != cell.Thing.Uid.Uid)
                     return false;
 
                 if (cell.Thing == null)
                     return true;
 
-                if ((cell.Quantity + div.Quantity) > div.Thing.StackSize)
+                if ((cell.Quantity + selected.Quantity) > selected.Thing.StackSize)
                     return false;
             }
 
