@@ -235,15 +235,15 @@ namespace Survival.Windows.Panels {
                         continue;
                 }
 
-                var container = this._instance.StorageOutput.Cells[i];
-                if (container.Thing == null)
+                var outputCell = this._instance.StorageOutput.Cells[i];
+                if (outputCell.Thing == null)
                     continue;
 
-                if (!this._container.IsEnoughSpace(container.Thing.Uid, container.Quantity))
+                if (!this._container.IsEnoughSpace(outputCell.Thing.Uid, outputCell.Quantity))
                     continue;
 
-                this._container.Put(container.Thing.Uid, container.Quantity);
-                container.Reset();
+                this._container.Put(outputCell.Thing.Uid, outputCell.Quantity);
+                outputCell.Reset();
             }
 
             this._selection.Refresh();
