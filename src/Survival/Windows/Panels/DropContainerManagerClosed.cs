@@ -71,8 +71,8 @@ namespace Survival.Windows.Panels {
                 if (_inventory.Contains(cell.Thing.Uid)) {
                     // Compares with the first stack of that thing; quantities in other stacks are
                     // not added.
-                    var num = _inventory.Storage.Cells.First(c => c.Thing == cell.Thing);
-                    if (num.Quantity >= cell.Quantity) {
+                    var firstStack = _inventory.Storage.Cells.First(c => c.Thing == cell.Thing);
+                    if (firstStack.Quantity >= cell.Quantity) {
                         color = Color.white;
                     } else {
                         _isEnoughToBreak = false;

@@ -68,10 +68,10 @@ namespace Survival.Windows.Panels
                 // added again, which can chain further level-ups.
                 if (_levelMax > _level && CurrentExpirience >= ExpirienceForLevel)
                 {
-                    float ost = CurrentExpirience - ExpirienceForLevel;
+                    float leftover = CurrentExpirience - ExpirienceForLevel;
                     UpLevel();
                     // Cast truncates fractional leftover experience.
-                    AddExp((int)ost);
+                    AddExp((int)leftover);
                 }
             }
         }

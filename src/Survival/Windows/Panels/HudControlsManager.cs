@@ -222,9 +222,9 @@ namespace Survival.Windows.Panels
                 OnExitGame);
         }
 
-        private void OnAddSpecial(string obj)
+        private void OnAddSpecial(string item)
         {
-            if (obj != "Dublon")
+            if (item != "Dublon")
                 return;
             StatisticEntry statisticEntry = _statisticsManager.GetEntry("player.collected.dublon");
             // The chest counts as first when no statistic exists yet or its total is zero. This
@@ -432,7 +432,7 @@ namespace Survival.Windows.Panels
         /// A change in swimming state drops any lerp in progress and clears the power bar, so a
         /// held charge does not carry over.
         /// </summary>
-        private void OnSwimming(bool obj)
+        private void OnSwimming(bool isSwimming)
         {
             if (_currentLerp != null)
             {
@@ -440,7 +440,7 @@ namespace Survival.Windows.Panels
                 _currentLerp = null;
             }
 
-            _isSwim = obj;
+            _isSwim = isSwimming;
             _lastPressed = false;
             _view.SetPower(0f);
         }
