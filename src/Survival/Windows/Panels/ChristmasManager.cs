@@ -231,8 +231,7 @@ namespace Survival.Windows.Panels {
         public ChristmasTreeView FindTree()
         {
             var uid = this._instance.Uid.Remove(0, 1);
-            var from = this._builder.Find(uid).GetComponent<ChristmasTreeView>();
-            return from;
+            return this._builder.Find(uid).GetComponent<ChristmasTreeView>();
         }
 
         /// <summary>
