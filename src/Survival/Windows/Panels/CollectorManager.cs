@@ -155,14 +155,14 @@ namespace Survival.Windows.Panels {
         private bool PutFilter(Cell cell, int index, CellContainer storage) {
             if (this._instance != null && this._instance.StorageOutput != null && storage != null && storage.Storage == this._instance.StorageOutput && cell != null && cell.Thing != null)
             {
-                var div = storage.Storage.Selected;
-                if (div == null || div.Thing == null || div.Thing.Uid.Uid != cell.Thing.Uid.Uid)
+                var selected = storage.Storage.Selected;
+                if (selected == null || selected.Thing == null || selected.Thing.Uid.Uid != cell.Thing.Uid.Uid)
                     return false;
 
                 if (cell.Thing == null)
                     return true;
 
-                if ((cell.Quantity + div.Quantity) > div.Thing.StackSize)
+                if ((cell.Quantity + selected.Quantity) > selected.Thing.StackSize)
                     return false;
             }
 
@@ -235,15 +235,15 @@ namespace Survival.Windows.Panels {
                         continue;
                 }
 
-                var container = this._instance.StorageOutput.Cells[i];
-                if (container.Thing == null)
+                var outputCell = this._instance.StorageOutput.Cells[i];
+                if (outputCell.Thing == null)
                     continue;
 
-                if (!this._container.IsEnoughSpace(container.Thing.Uid, container.Quantity))
+                if (!this._container.IsEnoughSpace(outputCell.Thing.Uid, outputCell.Quantity))
                     continue;
 
-                this._container.Put(container.Thing.Uid, container.Quantity);
-                container.Reset();
+                this._container.Put(outputCell.Thing.Uid, outputCell.Quantity);
+                outputCell.Reset();
             }
 
             this._selection.Refresh();
