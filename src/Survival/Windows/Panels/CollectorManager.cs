@@ -324,7 +324,7 @@ namespace Survival.Windows.Panels {
                 if (diffTime > 0) {
                     // FileTime counts 100-nanosecond ticks, so dividing by 10,000,000 gives whole
                     // seconds.
-                    this._seconds = DateTime.UtcNow.ToFileTimeUtc() / (10000000);
+                    this._seconds = DateTime.UtcNow.ToFileTimeUtc() / TimeSpan.TicksPerSecond;
                     this._stations.Current.Refresh(this._seconds);
                     // _lastTime moves forward only when the station was refreshed, so the next
                     // refresh is again at least a second later.

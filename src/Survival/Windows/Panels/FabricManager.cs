@@ -234,7 +234,7 @@ namespace Survival.Windows.Panels
             {
                 // File time counts 100 ns ticks since 1601, so dividing by 10,000,000 gives whole
                 // seconds for the station clock.
-                _seconds = DateTime.UtcNow.ToFileTimeUtc() / 10000000;
+                _seconds = DateTime.UtcNow.ToFileTimeUtc() / TimeSpan.TicksPerSecond;
                 _stations.Current.Refresh(_seconds);
                 _lastTime = Time.realtimeSinceStartup;
             }
