@@ -166,8 +166,8 @@ namespace Survival.Windows
         }
 
         /// <summary>
-        /// On a low status, ResetBlink is hooked to the back signal. _resetBlinkHooked records this so OnClose
-        /// can unhook it.
+        /// On a low status, ResetBlink is hooked to the back signal. _resetBlinkHooked records this
+        /// so OnClose can unhook it.
         /// </summary>
         private void OnLowStatus(bool isLow, string statusUid)
         {
